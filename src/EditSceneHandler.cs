@@ -200,6 +200,7 @@ public class EditSceneHandler : MonoBehaviour, IHandlerBase,IGameScene {
     /// </summary>
     private void OnLevelLoad(int index)
     {
+        LoadPackage(conditions.packageName);
         if (index - 1 >= editPackage.levels.Length)
         {
             return;
@@ -231,13 +232,13 @@ public class EditSceneHandler : MonoBehaviour, IHandlerBase,IGameScene {
     }
 	/// <summary>
 	/// ChangeLevel swaps the levels at index and index2 by 0-based position. The editor then shows
-	/// levels[index - 1], one position before index.
+	/// levels[index].
 	/// </summary>
 	private void OnChangeLevel(int index, int index2)
 	{
 		ChangeLevel(index, index2);
 		LoadPackage(conditions.packageName);
-		level = editPackage.levels[index - 1];
+		level = editPackage.levels[index];
 		LoadLevel();
 	}
 
@@ -342,7 +343,7 @@ public class EditSceneHandler : MonoBehaviour, IHandlerBase,IGameScene {
         CopyLevel(index, index2);
         LoadPackage(conditions.packageName);
 
-        level = editPackage.levels[index - 1];
+        level = editPackage.levels[index];
         LoadLevel();
     }
 

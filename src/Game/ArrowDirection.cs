@@ -1,0 +1,9 @@
+public enum ArrowDirection
+{
+	None,
+	Up,
+	Down,
+	Left,
+	RightUp,
+	RightDown
+}

@@ -1,0 +1,5 @@
+public enum BallChangeState
+{
+	None = 0,
+	Change
+}

@@ -1,0 +1,7 @@
+public enum EditClearType
+{
+	AllBurst,
+	GetBaby,
+	KillWolf,
+	GetCarrot
+}

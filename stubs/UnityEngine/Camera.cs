@@ -1,0 +1,92 @@
+// Stand-in for the Unity engine (UnityEngine): orthographic Camera, Physics.RaycastAll against BoxColliders.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 8f;
+        public float aspect => (float)Screen.width / Screen.height;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (var go in Engine.objects)
+                    if (!go.destroyed && go.activeInHierarchy)
+                        foreach (var c in go.components)
+                            if (c is Camera cam && !cam.destroyed && cam.enabledValue) return cam;
+                return null;
+            }
+        }
+
+        // Offset of a screen point from the camera centre, in world units.
+        Vector3 Offset(Vector3 s) => new Vector3((s.x / Screen.width - 0.5f) * 2f * orthographicSize * aspect, (s.y / Screen.height - 0.5f) * 2f * orthographicSize, s.z);
+
+        public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + transform.rotation * Offset(position);
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var d = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            return new Vector3((d.x / (2f * orthographicSize * aspect) + 0.5f) * Screen.width, (d.y / (2f * orthographicSize) + 0.5f) * Screen.height, d.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            var w = ScreenToWorldPoint(new Vector3(position.x, position.y, 0));
+            return new Ray(new Vector3(w.x, w.y, -1000f), Vector3.forward);
+        }
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 GetPoint(float distance) => origin + direction * distance;
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public Vector3 point;
+        public float distance;
+        public Transform transform => collider?.transform;
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public Vector3 size = Vector3.one;
+    }
+
+    public static class Physics
+    {
+        // Rays run along +z (as ScreenPointToRay makes them); a box is hit when its world XY rectangle holds the ray.
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (var go in Engine.objects)
+            {
+                if (go.destroyed || !go.activeInHierarchy) continue;
+                foreach (var c in go.components)
+                {
+                    if (c is not BoxCollider box || box.destroyed || !box.enabled) continue;
+                    var centre = box.transform.TransformPoint(box.center);
+                    var s = Vector3.Scale(box.size, box.transform.lossyScale);
+                    if (Mathf.Abs(ray.origin.x - centre.x) > Mathf.Abs(s.x) / 2f || Mathf.Abs(ray.origin.y - centre.y) > Mathf.Abs(s.y) / 2f) continue;
+                    float d = centre.z - Mathf.Abs(s.z) / 2f - ray.origin.z;
+                    if (d < 0 || d > maxDistance) continue;
+                    hits.Add(new RaycastHit { collider = box, distance = d, point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + d) });
+                }
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+    }
+}
