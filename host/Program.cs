@@ -9,17 +9,19 @@ using UnityEngine;
 /// <summary>
 /// Console host: plays the engine's part. Loads the boot object (Director) as the boot scene would,
 /// runs frames, and drives the game by commands, one a line, from standard input or a script file:
-///   tap Method [object]   button press: Method sent to the object if it has it, else to its screen's
-///                         handler with the object's tk2dUIItem; without object, to the top popup, else
-///                         the scene, else an overlay
+///   tap Method [object]   button press on the top popup, else on the scene or an overlay: Method sent
+///                         to the named object if it has it, else to its screen's handler with the
+///                         object's tk2dUIItem; without object, to the first of those screens having it
 ///   press x y | drag x y | release    mouse in world coordinates
 ///   back | pause | wait seconds | set Type.field value | look | quit
 /// After each command it prints the scene, the open popups (top last) and their active texts.
 /// Usage: Host [SceneName] [--data DIR] [--seed N] [--script FILE]
 /// </summary>
-static class Program
+public static class Program
 {
 	static Vector3 mouse;
+
+	static int errors;
 
 	static int Main(string[] args)
 	{
@@ -32,17 +34,7 @@ static class Program
 			else if (args[i] == "--script") script = args[++i];
 			else start = args[i];
 		}
-		UnityEngine.Random.InitState(seed);
-
-		GameObject boot = new GameObject("Director");
-		boot.SetActive(false);
-		Director director = boot.AddComponent<Director>();
-		if (start != null)
-			director.startScene = start;
-		boot.SetActive(true);
-		for (int n = 0; n < 600 && (Scene.CurrentSceneName() == null || Scene.InTransition()); n++)
-			Engine.Step();
-		int errors = Print(false, 0);
+		Boot(start, seed);
 
 		TextReader input = script != null ? File.OpenText(script) : Console.In;
 		string line;
@@ -51,14 +43,35 @@ static class Program
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#"))
 				continue;
-			Console.WriteLine("> " + line);
-			string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			if (w[0] == "quit")
+			if (line == "quit")
 				break;
-			bool look = Command(w);
-			errors = Print(look, errors);
+			Execute(line);
 		}
 		return 0;
+	}
+
+	/// <summary>Loads the boot object as the boot scene would and runs frames until the first screen is up.</summary>
+	public static void Boot(string start, int seed)
+	{
+		UnityEngine.Random.InitState(seed);
+		GameObject boot = new GameObject("Director");
+		boot.SetActive(false);
+		Director director = boot.AddComponent<Director>();
+		if (start != null)
+			director.startScene = start;
+		boot.SetActive(true);
+		for (int n = 0; n < 600 && (Scene.CurrentSceneName() == null || Scene.InTransition()); n++)
+			Engine.Step();
+		errors = 0;
+		Print(false);
+	}
+
+	/// <summary>Runs one command line and prints what the screen then shows.</summary>
+	public static void Execute(string line)
+	{
+		Console.WriteLine("> " + line);
+		bool look = Command(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+		Print(look);
 	}
 
 	/// <summary>Runs one command; true when the screen is to be printed in full.</summary>
@@ -132,12 +145,12 @@ static class Program
 
 	static void Tap(string method, string objectName)
 	{
+		// An open popup covers everything below it.
 		List<GameObject> screens = Screens();
+		if (Scene.IsPopupOpen())
+			screens = screens.Take(1).ToList();
 		if (objectName == null)
 		{
-			// An open popup covers everything below it.
-			if (Scene.IsPopupOpen())
-				screens = screens.Take(1).ToList();
 			GameObject target = screens.FirstOrDefault(s => HasMethod(s, method));
 			if (target == null)
 				Console.WriteLine("  no " + method + " on the screen");
@@ -206,9 +219,9 @@ static class Program
 
 	/// <summary>
 	/// Prints the scene and the open popups with their active texts (and sprites when looking), then
-	/// the errors raised since the last print. Returns the error count printed so far.
+	/// the errors raised since the last print.
 	/// </summary>
-	static int Print(bool look, int errors)
+	static void Print(bool look)
 	{
 		List<string> popups = Scene.OpenPopups();
 		Console.WriteLine("scene: " + Scene.CurrentSceneName() + (Scene.InTransition() ? " (changing)" : ""));
@@ -225,7 +238,6 @@ static class Program
 		}
 		for (; errors < Engine.Errors.Count; errors++)
 			Console.WriteLine("  error: " + Engine.Errors[errors].GetType().Name + ": " + Engine.Errors[errors].Message);
-		return errors;
 	}
 
 	static void Show(string name, bool look)

@@ -243,7 +243,7 @@ public class PuzzleCtrl : MonoBehaviour {
         
         
 		this.SetDropCombo();
-		if( this.scoreInfo.dropScore > 0 )  {
+		if( this.scoreInfo.dropScore > 0 && this.scoreInfo.dropCombo >= 0 )  {
 			StartCoroutine( CoDropComboAnimation(returnDropTime) );
 		}
 
@@ -1620,8 +1620,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		scoreWidget.transform.position = position + Vector3.back * 50 ;
 		scoreWidget.name = "score" ;
 
-		// dropCombo indexes the multiplier table; when this runs it is at least 0, as a drop score
-		// can only follow a pop.
+		// dropCombo indexes the multiplier table; the caller runs this only when it is at least 0.
 		int comboScore = scoreInfo.dropScore * scoreInfo.dropComboMultiple[scoreInfo.dropCombo] ;
 
 		string[] comboText = {"GOOD!","GREAT!","COOL!","NICE!",	"AWESOME!","AMAZING!"} ;

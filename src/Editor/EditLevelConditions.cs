@@ -17,7 +17,7 @@ public class EditLevelConditions : MonoBehaviour
     public event Action OnChangeClearType;
     public event Action OnPorting;
 
-    public string packageName = "package1";
+    public string packageName = "episode1";
     public int levelIndex = 1;
     public int levelLength;
     // The level swapped with (OnClickChange) or copied from (OnClickCopy).

@@ -35,7 +35,7 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             var w = ScreenToWorldPoint(new Vector3(position.x, position.y, 0));
-            return new Ray(new Vector3(w.x, w.y, -1000f), Vector3.forward);
+            return new Ray(new Vector3(w.x, w.y, transform.position.z), Vector3.forward);
         }
     }
 

@@ -12,7 +12,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	public void Play(string clip, float volume, float pitch = 1f, bool loop = false)
 	{
 		if (loop)
-			bgm = volume > 0 ? clip : null;
+			bgm = clip;
 	}
 
 	public void StopBGM()

@@ -78,6 +78,7 @@ namespace PriveLio.View
 			{ "DailyPopupHandler.item", new View { n = 7 } },
 			{ "DailyPopupHandler.day", new View { n = 7 } },
 			{ "DailyPopupHandler.today", new View { n = 7 } },
+			{ "DailyPopupHandler.curtains", new View { n = 7 } },
 			{ "DailyPopupHandler.stamp", new View { n = 7 } },
 			{ "DailyRewardPopupHandler.listRootDaily", new View { n = 9 } },
 			{ "DailyRewardPopupHandler.dailyCells", new View { n = 9, parent = "DailyRewardPopupHandler.listRootDaily", add = typeof(tk2dUIItem) } },
