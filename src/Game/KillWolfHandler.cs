@@ -1,24 +1,4 @@
-using System.Collections;
-using UnityEngine;
-
-// Burst where a dropped wolf pops; removes itself after the clip.
-public class KillWolfHandler : MonoBehaviour, IHandlerBase, IWidget
+// Burst where a dropped wolf pops: a one-shot effect that removes itself, like the fire burst.
+public class KillWolfHandler : FireHandler
 {
-	public tk2dSpriteAnimator animator;
-
-	public void DoDataExchange()
-	{
-	}
-
-	public void Play()
-	{
-		StartCoroutine(StartAnimation());
-	}
-
-	private IEnumerator StartAnimation()
-	{
-		animator.Play();
-		yield return new WaitForSeconds(1f);
-		Object.Destroy(base.gameObject);
-	}
 }

@@ -1,24 +1,4 @@
-using System.Collections;
-using UnityEngine;
-
-// Beam across the whole row of a lightning bubble; removes itself after the clip.
-public class LightningFullHandler : MonoBehaviour, IHandlerBase, IWidget
+// Beam across the whole row of a lightning bubble: a one-shot effect that removes itself, like the fire burst.
+public class LightningFullHandler : FireHandler
 {
-	public tk2dSpriteAnimator animator;
-
-	public void DoDataExchange()
-	{
-	}
-
-	public void Play()
-	{
-		StartCoroutine(StartAnimation());
-	}
-
-	private IEnumerator StartAnimation()
-	{
-		animator.Play();
-		yield return new WaitForSeconds(0.5f);
-		Object.Destroy(base.gameObject);
-	}
 }

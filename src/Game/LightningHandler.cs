@@ -1,24 +1,4 @@
-using System.Collections;
-using UnityEngine;
-
-// Burst on a bubble hit by lightning; removes itself after the clip.
-public class LightningHandler : MonoBehaviour, IHandlerBase, IWidget
+// Burst on a bubble hit by lightning: a one-shot effect that removes itself, like the fire burst.
+public class LightningHandler : FireHandler
 {
-	public tk2dSpriteAnimator animator;
-
-	public void DoDataExchange()
-	{
-	}
-
-	public void Play()
-	{
-		StartCoroutine(StartAnimation());
-	}
-
-	private IEnumerator StartAnimation()
-	{
-		animator.Play();
-		yield return new WaitForSeconds(0.5f);
-		Object.Destroy(base.gameObject);
-	}
 }
