@@ -210,10 +210,12 @@ public class SettingOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 
     private void OnClickLevelClear()
     {
+        ((Component)Scene.CurrentScene()).SendMessage("LevelClear");
     }
 
     private void OnClickStarChange()
     {
+        ((Component)Scene.CurrentScene()).SendMessage("StarChange");
     }
 
     private void SetBtn()

@@ -4,16 +4,11 @@
 /// </summary>
 public static class AchievementReporter
 {
-	static bool Online()
-	{
-		return PriveLio.Context.SocialPlatformBase.Authenticated;
-	}
-
-	public static void FirstPlay() { if (Online()) SyncSocial(); }
-	public static void Star3Count() { if (Online()) SyncSocial(); }
-	public static void ClearPackage() { if (Online()) SyncSocial(); }
-	public static void UseItemCount() { if (Online()) SyncSocial(); }
-	public static void BubblePopCount() { if (Online()) SyncSocial(); }
+	public static void FirstPlay() { }
+	public static void Star3Count() { }
+	public static void ClearPackage() { }
+	public static void UseItemCount() { }
+	public static void BubblePopCount() { }
 	public static void SyncSocial() { }
 	public static void SyncLeader() { }
 }

@@ -42,14 +42,27 @@ namespace PriveLio.View
 			{ "PuzzleCtrl.babyPosition", new View { parent = "PuzzleCtrl.shooterBoard", pos = new Vector3(2.5f, -0.5f, 0) } },
 			{ "PuzzleCtrl.dropPosition", new View { pos = new Vector3(0, -10, 0) } },
 			{ "PuzzleCtrl.directions", new View { n = 40, add = typeof(tk2dSprite) } },
-			{ "PlaySceneHandler._PlayTouchArea", new View { extra = true, tag = "_PlayTouchArea", add = typeof(BoxCollider),
-				init = (go, i) => go.GetComponent<BoxCollider>().size = new Vector3(20, 20, 1) } },
+			// The touch area is the play field above the shooter: a drag below it (onto the bubble box and
+			// the item bar) cancels the aim.
+			{ "PlaySceneHandler._PlayTouchArea", new View { extra = true, tag = "_PlayTouchArea", add = typeof(BoxCollider), pos = new Vector3(0, 3, 0),
+				init = (go, i) => go.GetComponent<BoxCollider>().size = new Vector3(20, 14, 1) } },
 			{ "PlaySceneHandler.itemNone", new View { n = 3, parent = "PlaySceneHandler.bottom", pos = new Vector3(-3, 1, 0), step = new Vector3(2, 0, 0) } },
 			{ "PlaySceneHandler.lightning", new View { parent = "PlaySceneHandler.bottom" } },
 			{ "PlaySceneHandler.firecracker", new View { parent = "PlaySceneHandler.bottom" } },
 			{ "PlaySceneHandler.fire", new View { parent = "PlaySceneHandler.bottom" } },
 			{ "PlaySceneHandler.superguide", new View { parent = "PlaySceneHandler.bottom" } },
 			{ "PlaySceneHandler.rainbow", new View { parent = "PlaySceneHandler.bottom" } },
+			// Each item's count and its badge sit on the item button, so they hide with an unused slot.
+			{ "PlaySceneHandler.lightningCountBg", new View { parent = "PlaySceneHandler.lightning" } },
+			{ "PlaySceneHandler.lightningCount", new View { parent = "PlaySceneHandler.lightning" } },
+			{ "PlaySceneHandler.firecrackerCountBg", new View { parent = "PlaySceneHandler.firecracker" } },
+			{ "PlaySceneHandler.firecrackerCount", new View { parent = "PlaySceneHandler.firecracker" } },
+			{ "PlaySceneHandler.fireCountBg", new View { parent = "PlaySceneHandler.fire" } },
+			{ "PlaySceneHandler.fireCount", new View { parent = "PlaySceneHandler.fire" } },
+			{ "PlaySceneHandler.superguideCountBg", new View { parent = "PlaySceneHandler.superguide" } },
+			{ "PlaySceneHandler.superguideCount", new View { parent = "PlaySceneHandler.superguide" } },
+			{ "PlaySceneHandler.rainbowCountBg", new View { parent = "PlaySceneHandler.rainbow" } },
+			{ "PlaySceneHandler.rainbowCount", new View { parent = "PlaySceneHandler.rainbow" } },
 			{ "PlaySceneHandler.bottombg", new View { add = typeof(Renderer) } },
 			{ "BubbleProgress.stars", new View { n = 3 } },
 			{ "BubbleProgress.starEffects", new View { n = 3 } },
@@ -67,6 +80,8 @@ namespace PriveLio.View
 
 			// Editor: the painted board hangs where the play board does.
 			{ "EditSceneHandler.editCtrl", new View { pos = new Vector3(0, 6, 0) } },
+			// The painter's camera is the scene camera's view: it converts touches to board cells.
+			{ "EditCtrl.cam", new View { pos = new Vector3(0, -6, -10) } },
 
 			// Popups
 			{ "ReadyPopupHandler.stars", new View { n = 3 } },
