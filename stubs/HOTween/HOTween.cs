@@ -17,9 +17,9 @@ namespace Holoville.HOTween.Core
 
 namespace Holoville.HOTween
 {
-	public enum EaseType { Linear, EaseInSine, EaseOutSine, EaseInOutSine, EaseInQuad, EaseOutQuad, EaseInOutQuad, EaseInBack, EaseOutBack, EaseInBounce, EaseOutBounce }
+	public enum EaseType { Linear, EaseInSine, EaseInOutSine, EaseOutQuad, EaseInBack, EaseOutBack, EaseOutBounce }
 	public enum LoopType { Restart, Yoyo }
-	public enum PathType { Linear, Curved }
+	public enum PathType { Curved }
 
 	public interface IHOTweenComponent {}
 
@@ -187,14 +187,10 @@ namespace Holoville.HOTween
 			float s = overshoot;
 			switch (ease) {
 				case EaseType.EaseInSine: return 1f - (float)Math.Cos(t * HalfPi);
-				case EaseType.EaseOutSine: return (float)Math.Sin(t * HalfPi);
 				case EaseType.EaseInOutSine: return (1f - (float)Math.Cos(Math.PI * t)) / 2f;
-				case EaseType.EaseInQuad: return t * t;
 				case EaseType.EaseOutQuad: return t * (2f - t);
-				case EaseType.EaseInOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
 				case EaseType.EaseInBack: return t * t * ((s + 1f) * t - s);
 				case EaseType.EaseOutBack: t -= 1f; return t * t * ((s + 1f) * t + s) + 1f;
-				case EaseType.EaseInBounce: return 1f - Bounce(1f - t);
 				case EaseType.EaseOutBounce: return Bounce(t);
 			}
 			return t;

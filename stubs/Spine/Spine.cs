@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace Spine
 {
-	public class TrackEntry {}
-
 	public class AnimationState
 	{
 		public delegate void CompleteDelegate(AnimationState state, int trackIndex, int loopCount);
@@ -12,10 +10,9 @@ namespace Spine
 
 		internal string current;
 
-		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+		public void SetAnimation(int trackIndex, string animationName, bool loop)
 		{
 			current = animationName;
-			return new TrackEntry();
 		}
 
 		public override string ToString() { return current ?? "<none>"; }

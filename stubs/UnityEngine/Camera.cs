@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 8f;
         public float aspect => (float)Screen.width / Screen.height;
 
@@ -35,33 +34,28 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             var w = ScreenToWorldPoint(new Vector3(position.x, position.y, 0));
-            return new Ray(new Vector3(w.x, w.y, transform.position.z), Vector3.forward);
+            return new Ray(new Vector3(w.x, w.y, transform.position.z));
         }
     }
 
     public struct Ray
     {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
+        public Vector3 origin;
+        public Ray(Vector3 origin) { this.origin = origin; }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public class Collider : Component
     {
-        public bool enabled = true;
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
     }
 
@@ -76,13 +70,13 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 foreach (var c in go.components)
                 {
-                    if (c is not BoxCollider box || box.destroyed || !box.enabled) continue;
-                    var centre = box.transform.TransformPoint(box.center);
+                    if (c is not BoxCollider box || box.destroyed) continue;
+                    var centre = box.transform.position;
                     var s = Vector3.Scale(box.size, box.transform.lossyScale);
                     if (Mathf.Abs(ray.origin.x - centre.x) > Mathf.Abs(s.x) / 2f || Mathf.Abs(ray.origin.y - centre.y) > Mathf.Abs(s.y) / 2f) continue;
                     float d = centre.z - Mathf.Abs(s.z) / 2f - ray.origin.z;
                     if (d < 0 || d > maxDistance) continue;
-                    hits.Add(new RaycastHit { collider = box, distance = d, point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + d) });
+                    hits.Add(new RaycastHit { collider = box, distance = d });
                 }
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));

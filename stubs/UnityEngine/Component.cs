@@ -12,14 +12,8 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
         public Renderer renderer => go.renderer;
-        public bool CompareTag(string tag) => go.CompareTag(tag);
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
             => go.SendMessage(methodName, value, options);
     }
@@ -39,18 +33,15 @@ namespace UnityEngine
                 if (!value && mb.live) { mb.live = false; mb.Message("OnDisable"); }
             }
         }
-        public bool isActiveAndEnabled => enabledValue && go.activeInHierarchy;
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal string methodName;
@@ -120,7 +111,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started, live;
-        public MonoBehaviour() { }
 
         internal void Message(string name, object arg = null)
         {
@@ -178,11 +168,6 @@ namespace UnityEngine
         {
             foreach (var co in Engine.coroutines.ToArray())
                 if (ReferenceEquals(co.owner, this) && co.methodName == methodName) co.Stop();
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine.owner, this)) routine.Stop();
         }
 
         public void StopAllCoroutines()

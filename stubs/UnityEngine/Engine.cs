@@ -113,17 +113,13 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time => (float)Engine.time;
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount => Engine.frame;
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Mouse0 = 323,
+        Escape = 27,
     }
 
     public static class Input
@@ -146,7 +142,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
 
         internal static void BeginFrame()
         {

@@ -15,14 +15,14 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable }
 
     public static class Application
     {
         public static string persistentDataPath { get; set; } =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BubbleGame");
         public static bool quitRequested;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
+        public static NetworkReachability internetReachability { get; } = NetworkReachability.NotReachable;
         public static void Quit() => quitRequested = true;
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
@@ -58,13 +58,8 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Set(key, value);
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
     }
 
     public class Material : Object
@@ -76,8 +71,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material mat;
-        public bool enabled = true;
-        public Material material { get => mat ??= new Material(); set => mat = value; }
+        public Material material => mat ??= new Material();
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 

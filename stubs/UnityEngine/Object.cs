@@ -63,7 +63,6 @@ namespace UnityEngine
             var go = new GameObject(parent is null ? src.name + "(Clone)" : src.name);
             go.activeSelfValue = false;
             go.tag = src.tag;
-            go.layer = src.layer;
             var t = go.transform;
             if (parent is not null) t.SetParent(parent, false);
             t.localPosition = src.transform.localPosition;
@@ -96,12 +95,6 @@ namespace UnityEngine
                     if (c is T tc && !c.destroyed) list.Add(tc);
             }
             return list.ToArray();
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            var all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
         }
     }
 }

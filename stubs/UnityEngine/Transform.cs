@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Transform hierarchy with local/world TRS maths.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
@@ -31,7 +30,7 @@ namespace UnityEngine
             set => localRotation = parentValue is null ? value : Quaternion.Inverse(parentValue.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles { set => rotation = Quaternion.Euler(value); }
 
         public Vector3 lossyScale => parentValue is null ? localScl : Vector3.Scale(parentValue.lossyScale, localScl);
 
@@ -68,22 +67,6 @@ namespace UnityEngine
                 localScl = p is null ? ws : Div(ws, p.lossyScale);
             }
             if (gameObject.activeInHierarchy != wasActive) GameObject.Propagate(gameObject, !wasActive);
-        }
-
-        public Transform root => parentValue is null ? this : parentValue.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (var part in path.Split('/'))
-            {
-                t = t.children.Find(c => c.name == part);
-                if (t is null) return null;
-            }
-            return t;
         }
     }
 }
