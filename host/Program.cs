@@ -14,7 +14,7 @@ using UnityEngine;
 ///                         object's tk2dUIItem; without object, to the first of those screens having it
 ///   press x y | drag x y | release    mouse in world coordinates
 ///   back | pause | wait seconds | set Type.field value | look | quit
-/// After each command it prints the scene, the open popups (top last) and their active texts.
+/// After each command it prints the scene, the overlays, the open popups (top last) and their active texts.
 /// Usage: Host [SceneName] [--data DIR] [--seed N] [--script FILE]
 /// </summary>
 public static class Program
@@ -176,12 +176,7 @@ public static class Program
 
 	static bool HasMethod(GameObject go, string method)
 	{
-		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-				if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Any(m => m.Name == method && m.GetParameters().Length <= 1))
-					return true;
-		return false;
+		return go.GetComponents<MonoBehaviour>().Any(mb => Engine.FindMethod(mb.GetType(), method) != null);
 	}
 
 	/// <summary>Typed input: a field of the first component of that type on the open screens.</summary>

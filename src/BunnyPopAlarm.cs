@@ -14,20 +14,25 @@ public static class BunnyPopAlarm
 	/// 0 when the calendar was never opened.</summary>
 	public static int GetValidDailyDate()
 	{
-		string start = PlayerPrefs.GetString("REWARD_START", "NONE");
-		if (start == "NONE")
+		int? day = CalendarDay();
+		if (day == null)
 			return 0;
-		int day = (DateTime.Now - DateTime.Parse(start)).Days;
 		if (day < 0 || day >= 7 || PlayerPrefs.GetString("REWARD_" + day, "NONE") != "NONE")
 			return -1;
-		return day;
+		return day.Value;
 	}
 
 	/// <summary>The 7-day calendar is over (7 or more days since it was first opened).</summary>
 	public static bool IsExpiredSevenDaysDailyReward()
 	{
+		return CalendarDay() >= 7;
+	}
+
+	/// <summary>Whole days since the calendar was first opened, or null when it never was.</summary>
+	static int? CalendarDay()
+	{
 		string start = PlayerPrefs.GetString("REWARD_START", "NONE");
-		return start != "NONE" && (DateTime.Now - DateTime.Parse(start)).Days >= 7;
+		return start == "NONE" ? null : (DateTime.Now - DateTime.Parse(start)).Days;
 	}
 
 	/// <summary>The daily bubble board may be played: never played, or its next claim time has come.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,19 +22,7 @@ static class TestBoard
 		var game = new GameSession();
 		Data.Level level = GameSession.Data.packages[0].levels[0];
 		level.levelNumber = levelNumber;
-		var bubbles = new List<Data.Bubble>();
-		for (int y = 0; y < rows.Length; y++)
-		{
-			string[] cells = rows[y].Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			for (int x = 0; x < cells.Length; x++)
-			{
-				if (cells[x] == ".")
-					continue;
-				int i = Letters.IndexOf(cells[x][0]);
-				bubbles.Add(new Data.Bubble { x = x, y = y, t = i < 0 ? 0 : Types[i], c = char.IsDigit(cells[x][^1]) ? cells[x][^1] - '0' : 0 });
-			}
-		}
-		level.bubbles = bubbles.ToArray();
+		level.bubbles = Bubbles(rows);
 		level.boardCondition.color = new[] { 0, 1, 2, 3, 4 };
 		level.boardCondition.startColor = shots;
 		level.boardCondition.item = items;
@@ -46,7 +35,28 @@ static class TestBoard
 		return game;
 	}
 
+	/// <summary>The board drawn in rows.</summary>
+	public static Data.Bubble[] Bubbles(string[] rows)
+	{
+		var bubbles = new List<Data.Bubble>();
+		for (int y = 0; y < rows.Length; y++)
+		{
+			string[] cells = rows[y].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			for (int x = 0; x < cells.Length; x++)
+			{
+				if (cells[x] == ".")
+					continue;
+				int i = Letters.IndexOf(cells[x][0]);
+				bubbles.Add(new Data.Bubble { x = x, y = y, t = i < 0 ? 0 : Types[i], c = char.IsDigit(cells[x][^1]) ? cells[x][^1] - '0' : 0 });
+			}
+		}
+		return bubbles.ToArray();
+	}
+
 	public static PuzzleCtrl Puzzle => UnityEngine.Object.FindObjectsOfType<PuzzleCtrl>()[0];
+
+	/// <summary>The running level's score.</summary>
+	public static ScoreInfo Score => (ScoreInfo)typeof(PuzzleCtrl).GetField("scoreInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Puzzle);
 
 	/// <summary>Row y in the same notation (pieces without colour).</summary>
 	public static string Row(int y)

@@ -33,21 +33,16 @@ public sealed class GameSession : IDisposable
 		Environment.CurrentDirectory = Folder;
 		Application.persistentDataPath = Path.Combine(Folder, "save");
 		Console.SetOut(output);
-		Boot(start);
+		Restart(start);
 	}
 
-	void Boot(string start)
+	public void Restart(string start = null)
 	{
 		Engine.Reset();
 		Scene.Reset();
 		PlayerPrefs.Reload();
 		DataContainer<Data.Root>.Reload();
 		Program.Boot(start, seed);
-	}
-
-	public void Restart(string start = null)
-	{
-		Boot(start);
 	}
 
 	/// <summary>Runs the commands and returns what the host printed for the last one.</summary>

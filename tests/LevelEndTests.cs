@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 8 and 20-25: tutorials, moves left, clear, after clear, continue, fail, leaving a level.
+/// Tutorials, moves left, clear, after clear, continue, fail, leaving a level.
 /// Level 1 is cut down to a column of 7 sky bubbles (the tutorial's target cell stays) so one
 /// straight shot clears it when sky, or misses when red.
 /// </summary>

@@ -47,7 +47,7 @@ public class MapTests
 		return game;
 	}
 
-	static T Handler<T>(string screen) where T : Component => Scene.Root(screen).GetComponent<T>();
+	internal static T Handler<T>(string screen) where T : Component => Scene.Root(screen).GetComponent<T>();
 
 	static GameObject Bunny => Handler<LevelSceneHandler>("LevelScene").bunny;
 

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Xunit;
 
 public class MissionTests
@@ -99,8 +98,7 @@ public class MissionTests
 	{
 		using var game = TestBoard.Play(new[] { 0, 0, 0 }, Items, null, levelNumber, Top, ". . . . 0 0 . . . .");
 		PuzzleCtrl puzzle = TestBoard.Puzzle;
-		ScoreInfo score = (ScoreInfo)typeof(PuzzleCtrl).GetField("scoreInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(puzzle);
-		score.popCombo = 4;
+		TestBoard.Score.popCombo = 4;
 		TestBoard.Shoot(game, 5, 2);
 		Assert.Equal(bonus, puzzle.currentBubbleType() >= 5 && puzzle.IsCurrentComboBubble());
 		Assert.Equal(bonus, puzzle.comboProgress.gaugeRoot.activeSelf);

@@ -1,11 +1,8 @@
-using UnityEngine;
 using Xunit;
 using Billing = PriveLio.Context.Billing;
 
 public class ShopTests
 {
-	static T Handler<T>(string screen) where T : Component => Scene.Root(screen).GetComponent<T>();
-
 	static int Count(string item) => PriveLio.Wallet.GetItemCount(item);
 
 	[Fact]
@@ -33,7 +30,7 @@ public class ShopTests
 	{
 		using var game = new GameSession();
 		game.Do("tap OnClickStore", "tap OnClickRemoveads");
-		var store = Handler<StorePopupHandler>("StorePopup");
+		var store = MapTests.Handler<StorePopupHandler>("StorePopup");
 		Assert.True(store.removeads.activeSelf);
 		Billing.paid = true;
 		try
@@ -50,7 +47,7 @@ public class ShopTests
 			Billing.paid = false;
 		}
 		Assert.Equal(1, Count("adfree"));
-		Assert.False(Handler<StorePopupHandler>("StorePopup").removeads.activeSelf);
+		Assert.False(MapTests.Handler<StorePopupHandler>("StorePopup").removeads.activeSelf);
 	}
 
 	/// <summary>Level 8 (the first with a super guide slot) started from the map with no super guide left.</summary>
@@ -130,7 +127,7 @@ public class ShopTests
 		Assert.NotNull(SoundManager.Instance.bgm);
 		Assert.False(GameSession.Data.options.record.notice);
 		game.Do("tap OnClickFeedBack");
-		Assert.False(Handler<SettingOverlayHandler>("SettingOverlay").isOpened);
+		Assert.False(MapTests.Handler<SettingOverlayHandler>("SettingOverlay").isOpened);
 	}
 
 	[Fact]
@@ -138,7 +135,7 @@ public class ShopTests
 	{
 		using var game = new GameSession();
 		Assert.Contains("popup: GooglePlayPopup", game.Do("tap OnClickMenu", "tap OnClickAchievement"));
-		var popup = Handler<GooglePlayPopupHandler>("GooglePlayPopup");
+		var popup = MapTests.Handler<GooglePlayPopupHandler>("GooglePlayPopup");
 		Assert.True(popup.achievementOff.activeSelf && popup.leaderboardOff.activeSelf && popup.signIn.activeSelf);
 		game.Do("tap OnClickSignIn", "tap OnClickAchieve", "tap OnClickLeader");
 		Assert.False(popup.achievement.activeSelf);

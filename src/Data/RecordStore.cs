@@ -15,14 +15,14 @@ namespace Data
 			return json == "" ? new T() : JsonReader.Deserialize<T>(json);
 		}
 
-		/// <summary>Stores the record. A null key (an object not registered in Root, e.g. built by the
-		/// editor) stores nothing, so edit-play never overwrites real progress.</summary>
+		/// <summary>Stores the record (PlayerPrefs writes every Set through to its file). A null key (an
+		/// object not registered in Root, e.g. built by the editor) stores nothing, so edit-play never
+		/// overwrites real progress.</summary>
 		public static void Save(string key, object record)
 		{
 			if (key == null)
 				return;
 			PlayerPrefs.SetString(key, JsonWriter.Serialize(record));
-			PlayerPrefs.Save();
 		}
 	}
 }

@@ -38,9 +38,10 @@ public static class Coordinate
 			Vector3 center = PuzzleToWorld(x, y);
 			float dx = center.x - position.x;
 			float dy = center.y - position.y;
-			if (dx * dx + dy * dy < bestDistance)
+			float distance = dx * dx + dy * dy;
+			if (distance < bestDistance)
 			{
-				bestDistance = dx * dx + dy * dy;
+				bestDistance = distance;
 				best = new Point(x, y);
 			}
 		}

@@ -20,12 +20,12 @@ namespace PriveLio.Context
 		};
 
 		static readonly ShopItem[] shopItems = {
-			new ShopItem("adfree", "adfree", 1, "$2.99"),
-			new ShopItem("bunnycoin35", "bunnycoin", 35, "$0.99"),
-			new ShopItem("bunnycoin190", "bunnycoin", 190, "$4.99"),
-			new ShopItem("bunnycoin390", "bunnycoin", 390, "$9.99"),
-			new ShopItem("bunnycoin810", "bunnycoin", 810, "$19.99"),
-			new ShopItem("bunnycoin2065", "bunnycoin", 2065, "$49.99"),
+			new ShopItem("adfree", "adfree", 1),
+			new ShopItem("bunnycoin35", "bunnycoin", 35),
+			new ShopItem("bunnycoin190", "bunnycoin", 190),
+			new ShopItem("bunnycoin390", "bunnycoin", 390),
+			new ShopItem("bunnycoin810", "bunnycoin", 810),
+			new ShopItem("bunnycoin2065", "bunnycoin", 2065),
 		};
 
 		/// <summary>The app's page in the store (for rating).</summary>

@@ -5,8 +5,8 @@ using UnityEngine;
 namespace PriveLio
 {
 	/// <summary>
-	/// The player's items (coins, boosters, adfree), kept in PlayerPrefs as "wallet_&lt;id&gt;" and
-	/// saved on every change. An item never touched counts its start amount.
+	/// The player's items (coins, boosters, adfree), kept in PlayerPrefs as "wallet_&lt;id&gt;", which
+	/// saves every change. An item never touched counts its start amount.
 	/// </summary>
 	public static class Wallet
 	{
@@ -43,7 +43,6 @@ namespace PriveLio
 		static void Set(string id, int count)
 		{
 			PlayerPrefs.SetInt("wallet_" + id, count);
-			PlayerPrefs.Save();
 			if (itemChangedCallback != null)
 				itemChangedCallback(Context.UncleBill.GetInventoryItemByID(id), count);
 		}

@@ -205,13 +205,11 @@ namespace Holoville.HOTween
 			return 7.5625f * t * t + 0.984375f;
 		}
 
-		internal static Vector3 Lerp(Vector3 a, Vector3 b, float k) { return new Vector3(a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, a.z + (b.z - a.z) * k); }
-
 		static object Lerp(object a, object b, float k)
 		{
 			switch (b) {
 				case float f: return (float)a + (f - (float)a) * k;
-				case Vector3 v: return Lerp((Vector3)a, v, k);
+				case Vector3 v: return Vector3.LerpUnclamped((Vector3)a, v, k);
 				case Color c:
 					Color s = (Color)a;
 					return new Color(s.r + (c.r - s.r) * k, s.g + (c.g - s.g) * k, s.b + (c.b - s.b) * k, s.a + (c.a - s.a) * k);

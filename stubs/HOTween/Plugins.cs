@@ -28,7 +28,7 @@ namespace Holoville.HOTween.Plugins
 			foreach (var b in path) {
 				float len = Vector3.Distance(a, b);
 				if (d < len)
-					return Tweener.Lerp(a, b, d / len);
+					return Vector3.LerpUnclamped(a, b, d / len);
 				d -= len;
 				a = b;
 			}

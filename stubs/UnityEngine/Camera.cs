@@ -13,7 +13,7 @@ namespace UnityEngine
             get
             {
                 foreach (var go in Engine.objects)
-                    if (!go.destroyed && go.activeInHierarchy)
+                    if (go.activeInHierarchy)
                         foreach (var c in go.components)
                             if (c is Camera cam && !cam.destroyed && cam.enabledValue) return cam;
                 return null;
@@ -67,7 +67,7 @@ namespace UnityEngine
             var hits = new List<RaycastHit>();
             foreach (var go in Engine.objects)
             {
-                if (go.destroyed || !go.activeInHierarchy) continue;
+                if (!go.activeInHierarchy) continue;
                 foreach (var c in go.components)
                 {
                     if (c is not BoxCollider box || box.destroyed) continue;

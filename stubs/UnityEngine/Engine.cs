@@ -88,8 +88,9 @@ namespace UnityEngine
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        // Finds a method by name (any visibility) on the script class or its script base classes.
-        internal static MethodInfo FindMethod(Type type, string name)
+        // Finds a method by name (any visibility) on the script class or its script base classes, as
+        // SendMessage does (the host asks it too, to find which screen takes a button press).
+        public static MethodInfo FindMethod(Type type, string name)
         {
             if (methods.TryGetValue((type, name), out var found)) return found;
             for (var t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)

@@ -89,7 +89,7 @@ namespace UnityEngine
             var list = new List<T>();
             foreach (var go in Engine.objects.ToArray())
             {
-                if (go.destroyed || !go.activeInHierarchy) continue;
+                if (!go.activeInHierarchy) continue;
                 if (go is T g) list.Add(g);
                 foreach (var c in go.components)
                     if (c is T tc && !c.destroyed) list.Add(tc);

@@ -57,10 +57,9 @@ public static class Scene
 			roots[current].SetActive(false);
 		}
 		current = nextScene;
-		GameObject root = Root(current) ?? Open(current);
-		root.SetActive(true);
-		((IGameScene)Handler(current)).OnEnterScene(nextParam);
-		((IHandlerBase)Handler(current)).DoDataExchange();
+		Component handler = Activate(current);
+		((IGameScene)handler).OnEnterScene(nextParam);
+		((IHandlerBase)handler).DoDataExchange();
 		yield return new WaitForSeconds(SceneChangeTime / 2);
 		inTransition = false;
 	}
@@ -111,19 +110,17 @@ public static class Scene
 	static void Show(Popup p)
 	{
 		open.Add(p);
-		GameObject root = Root(p.name) ?? Open(p.name);
-		root.SetActive(true);
-		((IPopupWnd)Handler(p.name)).OnEnterPopup(p.param);
-		((IHandlerBase)Handler(p.name)).DoDataExchange();
+		Component handler = Activate(p.name);
+		((IPopupWnd)handler).OnEnterPopup(p.param);
+		((IHandlerBase)handler).DoDataExchange();
 	}
 
 	public static void ShowOverlay(string name, object param = null)
 	{
-		GameObject root = Root(name) ?? Open(name);
-		root.SetActive(true);
+		Component handler = Activate(name);
 		overlays.Add(name);
-		((IUIOverlay)Handler(name)).OnEnterUIOveray(param);
-		((IHandlerBase)Handler(name)).DoDataExchange();
+		((IUIOverlay)handler).OnEnterUIOveray(param);
+		((IHandlerBase)handler).DoDataExchange();
 	}
 
 	public static void CloseOverlay(string name)
@@ -217,16 +214,23 @@ public static class Scene
 		SceneChangeTime = 0.6f;
 	}
 
-	static GameObject Open(string name)
+	/// <summary>Shows the named screen, built on first use, and returns its handler.</summary>
+	static Component Activate(string name)
 	{
-		Type type = typeof(Scene).Assembly.GetType(name + "Handler");
-		GameObject root = PriveLio.UI.ScreenBuilder.Build(type, name);
-		roots[name] = root;
-		return root;
+		GameObject root = Root(name);
+		if (root == null)
+			roots[name] = root = PriveLio.UI.ScreenBuilder.Build(HandlerType(name), name);
+		root.SetActive(true);
+		return Handler(name);
+	}
+
+	static Type HandlerType(string name)
+	{
+		return typeof(Scene).Assembly.GetType(name + "Handler");
 	}
 
 	static Component Handler(string name)
 	{
-		return roots[name].GetComponent(typeof(Scene).Assembly.GetType(name + "Handler"));
+		return roots[name].GetComponent(HandlerType(name));
 	}
 }
