@@ -168,8 +168,10 @@ public class LevelEndTests
 		string screen = game.Do("tap OnClickClose");
 		Assert.Contains("scene: PlayScene", screen);
 		Assert.DoesNotContain("popup:", screen);
-		game.Do("back");
-		Assert.Contains("scene: LevelScene", game.Do("tap OnClickOk"));
+		game.Do("set PuzzleCtrl.remainCount 1", "press 0 4", "drag 0 4", "release", "back");   // the last turn plays on
+		screen = game.Do("tap OnClickOk", "wait 3");
+		Assert.Contains("scene: LevelScene", screen);
+		Assert.DoesNotContain("ContinuePopup", screen);   // queued by the level as it was left
 	}
 
 	[Fact]

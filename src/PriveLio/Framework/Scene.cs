@@ -35,7 +35,8 @@ public static class Scene
 	/// <summary>
 	/// Switches the scene on a later frame: the old scene is left and hidden half-way through the
 	/// transition, the new one shown, entered (OnEnterScene, then DoDataExchange), and input stays
-	/// blocked until the transition ends. A second call during a transition wins.
+	/// blocked until the transition ends. A second call during a transition wins. Until the old scene
+	/// is left no queued popup shows, and those it queued and did not show go with it.
 	/// </summary>
 	public static void ChangeTo(string name, object param = null)
 	{
@@ -57,6 +58,8 @@ public static class Scene
 			roots[current].SetActive(false);
 		}
 		current = nextScene;
+		nextScene = null;
+		queue.Clear();
 		Component handler = Activate(current);
 		((IGameScene)handler).OnEnterScene(nextParam);
 		((IHandlerBase)handler).DoDataExchange();
@@ -100,7 +103,7 @@ public static class Scene
 
 	static void ShowQueued()
 	{
-		if (open.Count > 0 || queue.Count == 0)
+		if (open.Count > 0 || queue.Count == 0 || nextScene != null)
 			return;
 		Popup p = queue[0];
 		queue.RemoveAt(0);
