@@ -109,6 +109,8 @@ public class MissionTests
 		var record = GameSession.Data.userdata.record;
 		Assert.Equal(1, record.useComboFireCount + record.useComboFirecrackerCount + record.useComboLightningCount);
 		Assert.Equal(0, record.useItemFireCount + record.useItemFirecrackerCount + record.useItemLightningCount);
+		TestBoard.Shoot(game, 5, 2);   // pops nothing: the gauge drains and hides with its combo text
+		Assert.DoesNotContain("comboSprite", game.Do("wait 1", "look"));
 	}
 
 	[Fact]

@@ -13,8 +13,9 @@ namespace PriveLio.UI
 	/// component on a new GameObject, and a placeholder child for every serialized reference field
 	/// (a component, a GameObject, or an array/List of them) that is still empty. Placeholders
 	/// holding a game component are filled the same way. Within one build, single fields of one game
-	/// type share one instance, so references that meet in a prefab meet here too; engine and library
-	/// types get one placeholder per field, and array elements are always separate. Views adds what
+	/// type share one instance (unless Views gives one its own), so references that meet in a prefab
+	/// meet here too; engine and library types get one placeholder per field, and array elements are
+	/// always separate. Views adds what
 	/// the code reads from the arrangement (lengths, parents, positions, tags, values).
 	/// </summary>
 	public class ScreenBuilder
@@ -76,7 +77,8 @@ namespace PriveLio.UI
 		{
 			bool isGame = t.Assembly == game;
 			Component known;
-			if (isGame && single && shared.TryGetValue(t, out known))
+			Views.View v = Views.Get(key);
+			if (isGame && single && (v == null || !v.own) && shared.TryGetValue(t, out known))
 				return known;
 
 			// Parented before any component is added, so nothing wakes up while building.

@@ -21,6 +21,7 @@ namespace PriveLio.View
 			public string tag;
 			public Type add;                        // a further component on the placeholder
 			public bool extra;                      // not a field: a further child
+			public bool own;                        // a placeholder of its own, not the one of its type already made
 			public Action<GameObject, int> init;    // component values (object, element index)
 		}
 
@@ -64,6 +65,11 @@ namespace PriveLio.View
 			{ "PlaySceneHandler.rainbowCountBg", new View { parent = "PlaySceneHandler.rainbow" } },
 			{ "PlaySceneHandler.rainbowCount", new View { parent = "PlaySceneHandler.rainbow" } },
 			{ "PlaySceneHandler.bottombg", new View { add = typeof(Renderer) } },
+			// The combo gauge's parts slide and hide with its root; the combo text scales with its own root.
+			{ "ComboProgress.gaugeImg", new View { parent = "ComboProgress.gaugeRoot", own = true } },
+			{ "ComboProgress.gaugeItem", new View { parent = "ComboProgress.gaugeRoot" } },
+			{ "ComboProgress.comboRoot", new View { parent = "ComboProgress.gaugeRoot" } },
+			{ "ComboProgress.comboSprite", new View { parent = "ComboProgress.comboRoot" } },
 			{ "BubbleProgress.stars", new View { n = 3 } },
 			{ "BubbleProgress.starEffects", new View { n = 3 } },
 			{ "BubbleProgress.starEffectRoots", new View { n = 3 } },
