@@ -15,8 +15,8 @@ namespace PriveLio.UI
 	/// holding a game component are filled the same way. Within one build, single fields of one game
 	/// type share one instance (unless Views gives one its own), so references that meet in a prefab
 	/// meet here too; engine and library types get one placeholder per field, and array elements are
-	/// always separate. Views adds what
-	/// the code reads from the arrangement (lengths, parents, positions, tags, values).
+	/// always separate. Views adds what the code reads from the arrangement (lengths, parents,
+	/// positions, tags, values).
 	/// </summary>
 	public class ScreenBuilder
 	{
@@ -99,7 +99,7 @@ namespace PriveLio.UI
 			if (isGame)
 			{
 				if (single)
-					shared[t] = c;
+					shared.TryAdd(t, c);
 				Fill(c);
 			}
 			return c;
