@@ -165,6 +165,8 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 	/// </summary>
 	public void DoDataExchange()
 	{
+		StopCoroutine("CoBabyAnimation");
+		StopCoroutine("CoWolfAnimation");
 		babyAnimator.gameObject.SetActive(false);
 		bubbleIn.gameObject.SetActive(false);
 		wolfAnimator.gameObject.SetActive(false);
@@ -190,9 +192,8 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 			if (bubbleInfo.t == 1000)
 			{
 				babyAnimator.gameObject.SetActive(true);
-				// Loops forever until the object is disabled or destroyed. Calling DoDataExchange
-				// again starts another copy.
-				StartCoroutine(CoBabyAnimation());
+				// Loops until the object is disabled or destroyed, or DoDataExchange runs again.
+				StartCoroutine("CoBabyAnimation");
 			}
 		}
 		else if (bubbleInfo.t == 20 || bubbleInfo.t == 21)
@@ -223,8 +224,8 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 			wolfAnimator.loop = true;
 			wolfAnimator.AnimationName = "idle";
 			// Each loop adds another Complete handler. A handler is removed only when it fires, so
-			// extra ones can pile up.
-			StartCoroutine(CoWolfAnimation());
+			// extra ones can pile up until DoDataExchange stops the loop.
+			StartCoroutine("CoWolfAnimation");
 		}
 		else if (bubbleInfo.t == 4)
 		{

@@ -64,8 +64,8 @@ public class BubbleProgress : MonoBehaviour {
 
 		int score = scoreInfo.score;
 		// The bar is full at the last threshold and is not clamped, so a larger score gives a
-		// percent above 100.
-		scoreProgress.Percent =  (float)score/(float)scores[scores.Length - 1] * 100f;
+		// percent above 100. A last threshold of zero shows it full.
+		scoreProgress.Percent = scores[scores.Length - 1] == 0 ? 100f : (float)score/(float)scores[scores.Length - 1] * 100f;
 		for (int i = 0; i < stars.Length; i++) {
 			if(score >= scores[i])
 			{

@@ -52,10 +52,11 @@ public class ComboProgress:MonoBehaviour{
 		if(popCombo > 2 && popCombo < 6 && isMinLevel){
 
 			// Ends in-flight tweens first, such as a pending drain whose completion would
-			// deactivate the gauge, before a new rise starts.
-			HOTween.Complete(gaugeRoot);
+			// deactivate the gauge, before a new rise starts. The drain goes first, so the slide-off
+			// it starts is ended with the gauge's own tweens.
 			HOTween.Complete(gaugeImg);
-			HOTween.Complete(comboRoot);
+			HOTween.Complete(gaugeRoot.transform);
+			HOTween.Complete(comboRoot.transform);
 
 			gaugeRoot.transform.localScale = Vector3.one;
 
@@ -119,9 +120,9 @@ public class ComboProgress:MonoBehaviour{
 
 		}
 		else{
-			HOTween.Complete(gaugeRoot);
+			HOTween.Complete(gaugeRoot.transform);
 			HOTween.Complete(gaugeImg);
-			HOTween.Complete(comboRoot);
+			HOTween.Complete(comboRoot.transform);
 
 			comboRoot.transform.localScale = Vector3.zero;
 
@@ -154,9 +155,9 @@ public class ComboProgress:MonoBehaviour{
 		// the final state.
 		HOTween.To(comboRoot.transform, 0.3f, new TweenParms().Prop("localScale", Vector3.one));
 
-		HOTween.Complete(gaugeRoot);
+		HOTween.Complete(gaugeRoot.transform);
 		HOTween.Complete(gaugeImg);
-		HOTween.Complete(comboRoot);
+		HOTween.Complete(comboRoot.transform);
 		
 		comboRoot.transform.localScale = Vector3.zero;
 		

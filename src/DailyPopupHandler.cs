@@ -48,10 +48,9 @@ public class DailyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		
 		for (var i=0; i<7; i++) 
 		{
-			// Day i is granted every time the popup opens on that day, since REWARD_i is written
-			// but not checked before RewardItem; after day 6 no slot matches and nothing is
-			// granted.
-			if (i == dT.Days) 
+			// Day i is granted once: REWARD_i marks it, and a later opening that day shows it
+			// stamped. After day 6 no slot matches and nothing is granted.
+			if (i == dT.Days && PlayerPrefs.GetString("REWARD_"+i, "NONE").Equals("NONE")) 
 			{
 				SetAttendUI(i, STATUS.TODAY);
 				RewardItem(i);
@@ -61,7 +60,7 @@ public class DailyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 			{			// 7일 보상중 참여하지 않은 날짜이곤 지난 날짜일 경우
 				SetAttendUI(i, STATUS.NONPAST);
 			} 
-			else if (i < dT.Days && !PlayerPrefs.GetString("REWARD_"+i, "NONE").Equals("NONE")) 
+			else if (i <= dT.Days && !PlayerPrefs.GetString("REWARD_"+i, "NONE").Equals("NONE")) 
 			{			// 7일 보상중 참여한 날짜이고 이미 보상받았을 경우
 				SetAttendUI(i, STATUS.PAST);
 			} 

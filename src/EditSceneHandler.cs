@@ -214,12 +214,18 @@ public class EditSceneHandler : MonoBehaviour, IHandlerBase,IGameScene {
     /// <summary>
     /// The index passed to DeleteLevel is used as 0-based. After the reload, the level now at that
     /// position is shown, or the new last level if the deleted one was at the end. For example,
-    /// deleting index 4 of 5 levels leaves 4, and levels[3] is shown.
+    /// deleting index 4 of 5 levels leaves 4, and levels[3] is shown. Deleting the last level
+    /// left leaves a blank editor.
     /// </summary>
     private void OnDeleteLevel(int index)
     {
         DeleteLevel(index);
         LoadPackage(conditions.packageName);
+        if (editPackage.levels.Length == 0)
+        {
+            Init();
+            return;
+        }
         if (editPackage.levels.Length - 1 < index)
         {
             level = editPackage.levels[index - 1];

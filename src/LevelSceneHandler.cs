@@ -188,6 +188,8 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		// and review popups; each chain ends in SetCharacter.
 		if (BunnyPopAlarm.GetValidDailyDate () >= 0) {
 			
+			levelCurtain.gameObject.SetActive (false);
+
 			// Daily 다음에 보여줄 팝업이 없다.
 			Scene.QueuePopup("DailyPopup", null, (result) => {
 				
@@ -195,6 +197,8 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			});
 		} else if (BunnyPopAlarm.IsExpiredSevenDaysDailyReward () && BunnyPopAlarm.IsDailyRewardChance ()){
 			
+			levelCurtain.gameObject.SetActive (false);
+
 			Scene.QueuePopup("DailyRewardPopup", null, (result) => {
 				
 				SetCharacter();

@@ -112,6 +112,7 @@ public class MenuPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         // fixed order before sliding out.
         bgm.transform.localPosition = menu.transform.localPosition + Vector3.forward * 1;
         sfx.transform.localPosition = menu.transform.localPosition + Vector3.forward * 2;
+        notice.transform.localPosition = menu.transform.localPosition + Vector3.forward * 3;
         feedback.transform.localPosition = menu.transform.localPosition + Vector3.forward * 3;
         exit.transform.localPosition = menu.transform.localPosition + Vector3.forward * 4;
 		gamecenter.transform.localPosition = menu.transform.localPosition + Vector3.forward * 5;

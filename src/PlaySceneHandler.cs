@@ -228,8 +228,8 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			bottombg.spriteName = "bg_ground_ocean";
 			leftdownbg.spriteName = "bg_front-l_ocean";
 			rightdownbg.spriteName = "bg_front-r_ocean";
-			rightupbg.transform.localRotation = new Quaternion(0, 0, 0, 0);
-			rightdownbg.transform.localRotation = new Quaternion(0, 0, 0, 0);
+			rightupbg.transform.localRotation = Quaternion.identity;
+			rightdownbg.transform.localRotation = Quaternion.identity;
 			light.gameObject.SetActive(false);
 			for(int i=0; i<shadows.Length; i++)
 		  	{

@@ -446,7 +446,8 @@ public class PuzzleCtrl : MonoBehaviour {
 				return item == colorList[0] ;
 			});
 
-			remainColor2.RemoveAt(findIndex);
+			if( findIndex >= 0 )
+				remainColor2.RemoveAt(findIndex);
 
 		}
 
@@ -714,7 +715,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		float time = movePaths.Count / 60f ;
 		// Update does nothing further while the tween runs; its OnComplete sets Park so the next
 		// Update starts CoParking.
-		shooterState = ShooterState.None;
+		shooterState = ShooterState.Fly;
 
         TweenParms parms = new TweenParms()
             .Prop("position", new PlugVector3Path( movePaths.ToArray()  , PathType.Curved) )

@@ -144,7 +144,7 @@ public class TutorialPopupHandler : MonoBehaviour , IHandlerBase ,IPopupWnd{
 		} else if (direction == ArrowDirection.RightUp) {
 			arrow.transform.eulerAngles = new Vector3 (0, 0, 315);
 		}else if (direction == ArrowDirection.RightDown) {
-			arrow.transform.eulerAngles = new Vector3 (0, 0, 215);
+			arrow.transform.eulerAngles = new Vector3 (0, 0, 225);
 		} else if (direction == ArrowDirection.Left) {
 			arrow.transform.eulerAngles = new Vector3 (0, 0, 90);
 		}

@@ -74,6 +74,10 @@ public class EditorTests
 		Assert.Empty(levels[1].bubbles);
 		Assert.Equal(Enumerable.Range(0, 9), levels.Select(l => l.num));
 		Assert.Equal(57, Editor.editCtrl.GetBubbles().Length);
+
+		game.Do("set EditLevelConditions.packageName solo", "tap OnClickNew conditions", "tap OnClickDelete conditions");
+		Assert.Empty(Levels(game, "solo"));
+		Assert.Equal(0, Editor.conditions.levelIndex);
 	}
 
 	[Fact]

@@ -209,6 +209,17 @@ public class MapTests
 	}
 
 	[Fact]
+	public void CalendarAfterATreasureAnimationLeavesTheMapOpen()
+	{
+		using var game = new GameSession();
+		Progress(5, 1);
+		Daily(6, null);
+		GameSession.Data.packages[0].levels[4].isRewardAnimation = true;
+		Assert.Contains("text: message2: 60", game.Do("tap OnClickPlay", "wait 3"));
+		Assert.Contains("scene: MainScene", game.Do("tap OnClickOk", "back"));
+	}
+
+	[Fact]
 	public void CalendarLastDayClosesItselfAndFromDaySevenTheBubbleBoardTakesOver()
 	{
 		using var game = new GameSession();

@@ -64,7 +64,8 @@ namespace Holoville.HOTween
 
 		public static int Kill(string p_id) { return Each(t => t.id == p_id, t => Remove(t)); }
 		public static int Complete(string p_id) { return Each(t => t.id == p_id && t.loops >= 0, t => t.Finish()); }
-		public static int Complete(object p_target) { return Each(t => t is Tweener tw && tw.target == p_target && t.loops >= 0, t => t.Finish()); }
+		// A sequence that tweens the target is completed whole.
+		public static int Complete(object p_target) { return Each(t => t.Tweens(p_target) && t.loops >= 0, t => t.Finish()); }
 
 		static int Each(Predicate<ABSTweenComponent> match, Action<ABSTweenComponent> act)
 		{
@@ -132,6 +133,7 @@ namespace Holoville.HOTween
 		}
 
 		internal abstract void Apply(float t);
+		internal abstract bool Tweens(object target);
 	}
 
 	public class Tweener : ABSTweenComponent
@@ -140,6 +142,8 @@ namespace Holoville.HOTween
 		readonly List<TweenParms.PropData> props;
 		readonly EaseType ease;
 		readonly float overshoot;
+
+		internal override bool Tweens(object p_target) { return target == p_target; }
 
 		internal Tweener(object p_target, float p_duration, TweenParms p, bool isFrom)
 		{
@@ -256,6 +260,8 @@ namespace Holoville.HOTween
 		}
 
 		public float Append(IHOTweenComponent p_twMember) { return Insert(duration, p_twMember); }
+
+		internal override bool Tweens(object target) { return items.Exists(i => i.Value.Tweens(target)); }
 
 		public float AppendInterval(float p_duration)
 		{
