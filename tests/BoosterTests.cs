@@ -70,12 +70,12 @@ static class TestBoard
 		return string.Join(" ", cells);
 	}
 
-	/// <summary>Aims at the centre of cell (x, y), shoots, and waits for the turn to end.</summary>
-	public static string Shoot(GameSession game, int x, int y)
+	/// <summary>Aims at the centre of cell (x, y), shoots, and waits (by default for the turn to end).</summary>
+	public static string Shoot(GameSession game, int x, int y, float wait = 3)
 	{
 		Vector3 p = Puzzle.grid.transform.position + Coordinate.PuzzleToWorld(x, y);
 		string at = string.Format(CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
-		return game.Do("press " + at, "drag " + at, "release", "wait 3");
+		return game.Do("press " + at, "drag " + at, "release", "wait " + wait.ToString(CultureInfo.InvariantCulture));
 	}
 }
 

@@ -209,27 +209,18 @@ public class MapTests
 	}
 
 	[Fact]
-	public void CalendarAfterATreasureAnimationLeavesTheMapOpen()
+	public void CalendarLastDayClosesItselfAndFromDaySevenTheBubbleBoardTakesOver()
 	{
 		using var game = new GameSession();
 		Progress(5, 1);
 		Daily(6, null);
-		GameSession.Data.packages[0].levels[4].isRewardAnimation = true;
+		GameSession.Data.packages[0].levels[4].isRewardAnimation = true;   // a treasure animation plays first
 		Assert.Contains("text: message2: 60", game.Do("tap OnClickPlay", "wait 3"));
-		Assert.Contains("scene: MainScene", game.Do("tap OnClickOk", "back"));
-	}
-
-	[Fact]
-	public void CalendarLastDayClosesItselfAndFromDaySevenTheBubbleBoardTakesOver()
-	{
-		using var game = new GameSession();
-		Progress(1, 1);
-		Daily(6, null);
-		Assert.Contains("text: message2: 60", game.Do("tap OnClickPlay"));
 		Assert.DoesNotContain("popup:", game.Do("tap OnClickOk"));
 		Assert.Equal(160, PriveLio.Wallet.GetItemCount("bunnycoin"));
 		Daily(7, null);
-		Assert.Contains("popup: DailyRewardPopup", game.Do("back", "tap OnClickPlay"));
+		Assert.Contains("scene: MainScene", game.Do("back"));   // the map takes input again
+		Assert.Contains("popup: DailyRewardPopup", game.Do("tap OnClickPlay"));
 		Assert.Equal(160, PriveLio.Wallet.GetItemCount("bunnycoin"));
 	}
 

@@ -20,9 +20,7 @@ public class MissionTests
 	{
 		using var game = TestBoard.Play(new[] { 0, 0 }, Items, c => { c.isGetBaby = true; c.getBabyCount = 1; }, 22, Top, ". . . . B0 0 . . . .");
 		TestBoard.Score.popCombo = 2;   // this pop is the third in a row: the combo text shows
-		UnityEngine.Vector3 p = TestBoard.Puzzle.grid.transform.position + Coordinate.PuzzleToWorld(5, 2);
-		string at = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
-		game.Do("press " + at, "drag " + at, "release", "wait 0.8");
+		TestBoard.Shoot(game, 5, 2, 0.8f);
 		Assert.Equal(UnityEngine.Vector3.zero, TestBoard.Puzzle.comboProgress.comboRoot.transform.localScale);   // the clear puts it away at once
 		Assert.Contains("missionText: 1/1", game.Do("wait 2.2"));
 		Assert.Contains("ClearRibbonPopup", game.Do("wait 3"));
