@@ -135,7 +135,7 @@ public class ItemStorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
             PriveLio.Wallet.Gain(storeItemName, 1);
             PriveLio.Wallet.Use("bunnycoin", itemPrices[0]);
 
-            DWATTHelper.logEvent("Buy_Item", new System.Object[] { (string)storeItemName, (string)"1" });
+            DWATTHelper.logEvent("Buy_Item", new System.Object[] { storeItemName, "1" });
 
             Scene.ClosePopup("ItemStorePopup");
         }
@@ -156,7 +156,7 @@ public class ItemStorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
             PriveLio.Wallet.Gain(storeItemName, 3);
             PriveLio.Wallet.Use("bunnycoin", itemPrices[1]);
 
-            DWATTHelper.logEvent("Buy_Item", new System.Object[] { (string)storeItemName, (string)"3" });
+            DWATTHelper.logEvent("Buy_Item", new System.Object[] { storeItemName, "3" });
 
             Scene.ClosePopup("ItemStorePopup");
         }

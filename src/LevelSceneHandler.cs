@@ -514,7 +514,6 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	{
 		// Gives three stars to only the first cleared level that has fewer, then redraws the
 		// scene.
-		int changeIndex = 0;
 		for(int i = 0; i < levels.Count; i++)
 		{
 			if(levels[i].level.record.isClear && levels[i].level.record.starCount != 3)

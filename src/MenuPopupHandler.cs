@@ -206,8 +206,7 @@ public class MenuPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         if (sceneName.Equals("PlayScene"))
         {
             // Two false flags passed as the LevelScene parameters.
-            object[] obj = new object[]{ false, false };
-            Scene.ChangeTo("LevelScene", obj);
+            Scene.ChangeTo("LevelScene", new object[]{ false, false });
             isLevelScene = true;
             OnClickClose();
         }

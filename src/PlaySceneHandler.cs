@@ -273,7 +273,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
         // Clicking an item that is already loaded unloads it and returns the one item to the
         // wallet. Clicking when the item is not loaded spends one, or opens the store when the
         // count is 0.
-        if ((int)puzzleCtrl.currentBubbleType() == (int)(BubbleType.Lightning))
+        if (puzzleCtrl.currentBubbleType() == (int)(BubbleType.Lightning))
         {
             puzzleCtrl.BallNormal();
             Wallet.Gain("lightning", 1);
@@ -296,7 +296,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
         if (!IsActive(BubbleType.Firecracker))
             return;
         SoundManager.Instance.Play("item_firecracker", Director.Instance.volumeRate, 1);
-        if ((int)puzzleCtrl.currentBubbleType() == (int)(BubbleType.Firecracker))
+        if (puzzleCtrl.currentBubbleType() == (int)(BubbleType.Firecracker))
         {
             puzzleCtrl.BallNormal();
             Wallet.Gain("firecracker", 1);
@@ -320,7 +320,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
             return;
         SoundManager.Instance.Play("item_fire",	Director.Instance.volumeRate, 1);
 
-        if ((int)puzzleCtrl.currentBubbleType() == (int)(BubbleType.Fire))
+        if (puzzleCtrl.currentBubbleType() == (int)(BubbleType.Fire))
         {
             puzzleCtrl.BallNormal();
             Wallet.Gain("fire", 1);
@@ -344,7 +344,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
             return;
         SoundManager.Instance.Play("item_rainbow", Director.Instance.volumeRate, 1);
 
-        if ((int)puzzleCtrl.currentBubbleType() == (int)(BubbleType.Rainbow))
+        if (puzzleCtrl.currentBubbleType() == (int)(BubbleType.Rainbow))
         {
             puzzleCtrl.BallNormal();
             Wallet.Gain("rainbow", 1);
@@ -423,15 +423,15 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
     /// </summary>
     bool IsActive(BubbleType type)
     {
-        if((int)puzzleCtrl.currentBubbleType() == (int)BubbleType.Lightning||
-           (int)puzzleCtrl.currentBubbleType() == (int)BubbleType.Firecracker||
-           (int)puzzleCtrl.currentBubbleType() == (int)BubbleType.Fire||
-           (int)puzzleCtrl.currentBubbleType() == (int)BubbleType.Rainbow)
+        if(puzzleCtrl.currentBubbleType() == (int)BubbleType.Lightning||
+           puzzleCtrl.currentBubbleType() == (int)BubbleType.Firecracker||
+           puzzleCtrl.currentBubbleType() == (int)BubbleType.Fire||
+           puzzleCtrl.currentBubbleType() == (int)BubbleType.Rainbow)
         {
             if (puzzleCtrl.IsCurrentComboBubble())
                 return false;
 
-            if ((int)puzzleCtrl.currentBubbleType() == (int)type)
+            if (puzzleCtrl.currentBubbleType() == (int)type)
                 return true;
             else
                 return false;

@@ -467,7 +467,7 @@ public class PuzzleCtrl : MonoBehaviour {
 			}
 				
 
-			shooter = Widget.Create<BubbleHandler>() as BubbleHandler ;
+			shooter = Widget.Create<BubbleHandler>() ;
 
 			shooter.transform.parent = shooterBoard.transform ;
 			shooter.transform.position = currentPosition.transform.position ;
@@ -513,7 +513,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		}
 
 
-		nextShooter = Widget.Create<BubbleHandler>() as BubbleHandler ;
+		nextShooter = Widget.Create<BubbleHandler>() ;
 
 		nextShooter.transform.parent = shooterBoard.transform ;
 		nextShooter.transform.position = nextPosition.transform.position ;
@@ -932,8 +932,7 @@ public class PuzzleCtrl : MonoBehaviour {
 
 
 	//스페셜 관련 상태 처리//
-	private List<BubbleHandler> SetSpecialState( List<BubbleHandler> _specialBubbles ) {
-		List<BubbleHandler> specialBubbles = _specialBubbles ;
+	private List<BubbleHandler> SetSpecialState( List<BubbleHandler> specialBubbles ) {
 
 		List<BubbleHandler> tempSpecialBubbles = new List<BubbleHandler>();
 		for( int i = 0 ; i < specialBubbles.Count ; i ++ )
@@ -1367,7 +1366,7 @@ public class PuzzleCtrl : MonoBehaviour {
                 SingletonMonoBehaviour<SoundManager>.Instance.Play("bubble_lightning", SingletonMonoBehaviour<Director>.Instance.volumeRate, 1f, false);
 
 
-				LightningFullHandler temp = Widget.Create<LightningFullHandler>() as LightningFullHandler ;
+				LightningFullHandler temp = Widget.Create<LightningFullHandler>() ;
 
 				temp.transform.parent = this.transform ;
 
@@ -1394,12 +1393,9 @@ public class PuzzleCtrl : MonoBehaviour {
 					positions.Add(Coordinate.PuzzleToWorld(x,y) );
 				}
 				
-				FirecrackerHandler temp = Widget.Create<FirecrackerHandler>() as FirecrackerHandler ;
+				FirecrackerHandler temp = Widget.Create<FirecrackerHandler>() ;
 				
 				temp.transform.parent = grid.transform ;
-
-				Vector3 temppos = specialBubbles[i].transform.position;
-				temppos.z = -20;
 
 				temp.transform.localPosition = positions[0] + Vector3.back * 20  ;
 				temp.name = "Firecracker" ;
@@ -1410,7 +1406,7 @@ public class PuzzleCtrl : MonoBehaviour {
 
 				SingletonMonoBehaviour<SoundManager>.Instance.Play("bubble_fire", SingletonMonoBehaviour<Director>.Instance.volumeRate, 1f, false);
 				
-				FireHandler temp = Widget.Create<FireHandler>() as FireHandler ;
+				FireHandler temp = Widget.Create<FireHandler>() ;
 				
 				temp.transform.parent = this.transform ;
 
@@ -1509,7 +1505,7 @@ public class PuzzleCtrl : MonoBehaviour {
 
 		Vector3 position = this.GetComboPosition(scoreInfo.popComboPositions);
 
-		BubbleComboScoreHandler scoreWidget = Widget.Create<BubbleComboScoreHandler>() as BubbleComboScoreHandler ;
+		BubbleComboScoreHandler scoreWidget = Widget.Create<BubbleComboScoreHandler>() ;
 
 		scoreWidget.transform.parent = this.transform.parent ;
 		scoreWidget.transform.position = position + Vector3.back * 50 ;
@@ -1615,7 +1611,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		yield return new WaitForSeconds(returnTime);
 
         Vector3 position = this.GetComboPosition(scoreInfo.dropComboPositions);
-		BubbleComboScoreHandler scoreWidget = Widget.Create<BubbleComboScoreHandler>() as BubbleComboScoreHandler ;
+		BubbleComboScoreHandler scoreWidget = Widget.Create<BubbleComboScoreHandler>() ;
 
 		scoreWidget.transform.parent = this.transform.parent ;
 		scoreWidget.transform.position = position + Vector3.back * 50 ;
@@ -1722,7 +1718,7 @@ public class PuzzleCtrl : MonoBehaviour {
 			newBubble.c = currentLevel.boardCondition.color[Random.Range(0,currentLevel.boardCondition.color.Length)] ;
 			newBubble.t = 0 ;
 
-			BubbleHandler createWidgets = Widget.Create<BubbleHandler>() as BubbleHandler;
+			BubbleHandler createWidgets = Widget.Create<BubbleHandler>();
 			createWidgets.transform.parent = this.transform ;
 			createWidgets.transform.position = nextPosition.transform.position ;
 			createWidgets.transform.localScale = Vector3.one * Coordinate.sizeX ;
@@ -1983,7 +1979,7 @@ public class PuzzleCtrl : MonoBehaviour {
 	private void SetShooterDirection( Vector3 touchPos , Vector3 startPos ) {
 		// Angles are kept between 10 and 170 degrees so the aim never goes flat; touches below the
 		// shooter give a negative angle and keep the old direction.
-		float lookAtAngle = 57.29578f * Mathf.Atan2(touchPos.y - startPos.y, touchPos.x - startPos.x);
+		float lookAtAngle = Mathf.Rad2Deg * Mathf.Atan2(touchPos.y - startPos.y, touchPos.x - startPos.x);
 
 		lookAtAngle = (int)(lookAtAngle * 10) / 10.0f ;
 
@@ -1996,7 +1992,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		if( lookAtAngle < 0 ) 
 			return ;
 		
-		shooterDirection = new Vector3( Mathf.Cos( 0.017453292f * lookAtAngle ) , Mathf.Sin( 0.017453292f * lookAtAngle ) , 0 ) ;		
+		shooterDirection = new Vector3( Mathf.Cos( Mathf.Deg2Rad * lookAtAngle ) , Mathf.Sin( Mathf.Deg2Rad * lookAtAngle ) , 0 ) ;		
 		this.shooterObj.transform.transform.localRotation = Quaternion.Euler(0,0,lookAtAngle - 90);
 	}
 
