@@ -13,8 +13,8 @@ public class BubbleGrid : MonoBehaviour
 {
     private BubbleHandler[,] grid;
     private BubbleHandler remainGhostBubble;
-    int rows;
-    int cols;
+    int width;
+    int depth;
     /// <summary>
     /// Fraction of Coordinate.sizeX used as the hit radius in IsCollidingBubble; with sizeX 1.0 a
     /// path closer than 0.59 to a bubble centre counts as a hit.
@@ -27,14 +27,14 @@ public class BubbleGrid : MonoBehaviour
 
     /// <summary>
     /// Destroys the previous board's bubble objects before reallocating, so calling it twice never
-    /// leaves orphaned objects; on the first call grid is null and rows/cols are 0, so the loops do
+    /// leaves orphaned objects; on the first call grid is null and width/depth are 0, so the loops do
     /// nothing.
     /// </summary>
     public void Init()
     {
-        for (int i = 0; i < rows; ++i)
+        for (int i = 0; i < width; ++i)
         {
-            for (int j = 0; j < cols; ++j)
+            for (int j = 0; j < depth; ++j)
             {
                 if (grid[i, j] != null)
                 {
@@ -44,9 +44,9 @@ public class BubbleGrid : MonoBehaviour
         }
 
         // The board always starts 11 wide by 100 deep.
-        this.rows =11;
-        this.cols = 100;
-        this.grid = new BubbleHandler[this.rows, this.cols];
+        this.width =Coordinate.width;
+        this.depth = 100;
+        this.grid = new BubbleHandler[this.width, this.depth];
         this.remainGhostBubble = null;
     }
 
@@ -64,24 +64,24 @@ public class BubbleGrid : MonoBehaviour
     /// </summary>
     public void ExtendGrid()
     {
-        // Width is fixed at 11 here, so this copy depends on rows staying 11.
-        BubbleHandler[,] tempGrid = new BubbleHandler[11, cols + 50];
+        // Width is fixed at 11 here, so this copy depends on width staying 11.
+        BubbleHandler[,] tempGrid = new BubbleHandler[Coordinate.width, depth + 50];
 
-        for (int i = 0; i < rows; ++i)
+        for (int i = 0; i < width; ++i)
         {
-            for (int j = 0; j < cols; ++j)
+            for (int j = 0; j < depth; ++j)
             {
                 tempGrid[i, j] = this.grid[i, j];
             }
         }
 
-        this.rows = 11;
-        this.cols = this.cols + 50;
-        this.grid = new BubbleHandler[rows, cols];
+        this.width = Coordinate.width;
+        this.depth = this.depth + 50;
+        this.grid = new BubbleHandler[width, depth];
 
-        for (int i = 0; i < rows; ++i)
+        for (int i = 0; i < width; ++i)
         {
-            for (int j = 0; j < cols; ++j)
+            for (int j = 0; j < depth; ++j)
             {
                 this.grid[i, j] = tempGrid[i, j];
             }
@@ -92,9 +92,9 @@ public class BubbleGrid : MonoBehaviour
     {
         int ret = 0;
 
-        for (int i = 0; i < rows; ++i)
+        for (int i = 0; i < width; ++i)
         {
-            for (int j = 0; j < cols; ++j)
+            for (int j = 0; j < depth; ++j)
             {
                 if (grid[i, j] != null)
                 {
@@ -110,15 +110,15 @@ public class BubbleGrid : MonoBehaviour
     {
         int ret = 0;
 
-        for (int i = 0; i < rows; ++i)
+        for (int i = 0; i < width; ++i)
         {
-            for (int j = 0; j < cols; ++j)
+            for (int j = 0; j < depth; ++j)
             {
                 if (grid[i, j] != null)
                 {
                     // Type 1000 is the goal piece counted by the baby mission; it matches the
                     // value BubbleMission checks.
-                    if (grid[i, j].bubbleInfo.t == 1000)
+                    if (grid[i, j].bubbleInfo.t == (int)BubbleType.baby)
                     {
                         ret++;
                     }
@@ -133,14 +133,14 @@ public class BubbleGrid : MonoBehaviour
     {
         int ret = 0;
 
-        for (int i = 0; i < rows; ++i)
+        for (int i = 0; i < width; ++i)
         {
-            for (int j = 0; j < cols; ++j)
+            for (int j = 0; j < depth; ++j)
             {
                 if (grid[i, j] != null)
                 {
                     // Type 1200 is the carrot goal piece, as checked in BubbleMission.SetMission.
-                    if (grid[i, j].bubbleInfo.t == 1200)
+                    if (grid[i, j].bubbleInfo.t == (int)BubbleType.Carrot)
                     {
                         ret++;
                     }
@@ -155,14 +155,14 @@ public class BubbleGrid : MonoBehaviour
     {
         int ret = 0;
 
-        for (int i = 0; i < rows; ++i)
+        for (int i = 0; i < width; ++i)
         {
-            for (int j = 0; j < cols; ++j)
+            for (int j = 0; j < depth; ++j)
             {
                 if (grid[i, j] != null)
                 {
                     // Type 1100 is the wolf goal piece, as checked in BubbleMission.SetMission.
-                    if (grid[i, j].bubbleInfo.t == 1100)
+                    if (grid[i, j].bubbleInfo.t == (int)BubbleType.Wolf)
                     {
                         ret++;
                     }
@@ -178,13 +178,13 @@ public class BubbleGrid : MonoBehaviour
     /// </summary>
     public BubbleHandler GetWolf()
     {
-        for (int i = 0; i < rows; ++i)
+        for (int i = 0; i < width; ++i)
         {
-            for (int j = 0; j < cols; ++j)
+            for (int j = 0; j < depth; ++j)
             {
                 if (grid[i, j] != null)
                 {
-                    if (grid[i, j].bubbleInfo.t == 1100)
+                    if (grid[i, j].bubbleInfo.t == (int)BubbleType.Wolf)
                     {
                         return grid[i, j];
                     }
@@ -202,9 +202,9 @@ public class BubbleGrid : MonoBehaviour
     {
         List<Point> vacantPoints = new List<Point>();
 
-        for (int i = 0; i < rows; ++i)
+        for (int i = 0; i < width; ++i)
         {
-            for (int j = 0; j < cols; ++j)
+            for (int j = 0; j < depth; ++j)
             {
                 if (grid[i, j] != null)
                 {
@@ -213,9 +213,9 @@ public class BubbleGrid : MonoBehaviour
                     for (int k = 0; k < temp.Count; ++k)
                     {
                         // Drops neighbours that are off the board or in row 0; odd rows hold one
-                        // fewer cell (rows - 1 = 10) than even rows (11), matching the offset hex
+                        // fewer cell (width - 1 = 10) than even rows (11), matching the offset hex
                         // layout.
-                        if (temp[k].x < 0 || temp[k].y < 1 || (temp[k].y % 2 == 1 && temp[k].x >= rows - 1) || (temp[k].y % 2 == 0 && temp[k].x >= rows) || temp[k].y >= cols)
+                        if (temp[k].x < 0 || temp[k].y < 1 || (temp[k].y % 2 == 1 && temp[k].x >= width - 1) || (temp[k].y % 2 == 0 && temp[k].x >= width) || temp[k].y >= depth)
                         {
                             continue;
                         }
@@ -245,9 +245,9 @@ public class BubbleGrid : MonoBehaviour
     {
         List<int> colors = new List<int>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 if (grid[i, j] == null)
                 {
@@ -256,7 +256,7 @@ public class BubbleGrid : MonoBehaviour
 
                 if (grid[i, j].bubbleInfo.t == (int)BubbleType.Normal ||
                     grid[i, j].bubbleInfo.t == (int)BubbleType.Random ||
-                    grid[i, j].bubbleInfo.t == 1000 ||
+                    grid[i, j].bubbleInfo.t == (int)BubbleType.baby ||
                     grid[i, j].bubbleInfo.t == (int)BubbleType.GhostAlways ||
                     grid[i, j].bubbleInfo.t == (int)BubbleType.GhostLink
                 )
@@ -276,9 +276,9 @@ public class BubbleGrid : MonoBehaviour
     {
         List<BubbleHandler> bubbles = new List<BubbleHandler>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 if (this.grid[i, j] != null)
                 {
@@ -329,9 +329,9 @@ public class BubbleGrid : MonoBehaviour
     {
         int highY = 0;
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 if (this.grid[i, j] != null)
                 {
@@ -348,21 +348,21 @@ public class BubbleGrid : MonoBehaviour
 
     /// <summary>
     /// Finds bubbles that no longer hang from the top. Seeds are Control bubbles in row 0 plus
-    /// every YarnBall, and the list is grown breadth-first through Control neighbours.
+    /// every Cloud, and the list is grown breadth-first through Control neighbours.
     /// </summary>
     public List<BubbleHandler> GetUnLinkBubble()
     {
         List<BubbleHandler> links = new List<BubbleHandler>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 if (j == 0 && this.grid[i, 0] != null && this.grid[i, 0].state == BubbleState.Control)
                 {
                     links.Add(this.grid[i, 0]);
                 }
-                else if (this.grid[i, j] != null && grid[i, j].bubbleInfo.t == (int)BubbleType.YarnBall)
+                else if (this.grid[i, j] != null && grid[i, j].bubbleInfo.t == (int)BubbleType.Cloud)
                 {
                     links.Add(grid[i, j]);
                 }
@@ -394,9 +394,9 @@ public class BubbleGrid : MonoBehaviour
 
         List<BubbleHandler> unLinks = new List<BubbleHandler>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 // Bubbles already matched are left out, so a bubble is never both popped and
                 // dropped.
@@ -411,17 +411,17 @@ public class BubbleGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// A YarnBall counts as loose when none of its direct neighbours is in Control state.
+    /// A Cloud counts as loose when none of its direct neighbours is in Control state.
     /// </summary>
     public List<BubbleHandler> GetUnLinkCloud()
     {
         List<BubbleHandler> unLinkClouds = new List<BubbleHandler>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
-                if (this.grid[i, j] != null && this.grid[i, j].bubbleInfo.t == (int)BubbleType.YarnBall)
+                if (this.grid[i, j] != null && this.grid[i, j].bubbleInfo.t == (int)BubbleType.Cloud)
                 {
                     List<BubbleHandler> neighborBubbles = this.GetNeighborBubbles(this.grid[i, j]);
                     bool isLink = false;
@@ -461,7 +461,7 @@ public class BubbleGrid : MonoBehaviour
 
         // Colour 99 or the Random type means "pick any colour from the palette"; color must not be
         // empty or the index is out of range.
-        if (pBubblebubble.t == (int)BubbleType.Random || pBubblebubble.c == 99)
+        if (pBubblebubble.t == (int)BubbleType.Random || pBubblebubble.c == (int)BubbleColor.random)
         {
             pBubblebubble.c = color[UnityEngine.Random.Range(0, color.Length)];
         }
@@ -490,7 +490,7 @@ public class BubbleGrid : MonoBehaviour
     /// </summary>
     public BubbleHandler Get(Point point)
     {
-        if (point.x < 0 || point.y < 0 || point.x >= this.rows || point.y >= this.cols)
+        if (point.x < 0 || point.y < 0 || point.x >= this.width || point.y >= this.depth)
         {
             return null;
         }
@@ -520,14 +520,14 @@ public class BubbleGrid : MonoBehaviour
     /// </summary>
     public void Set(Point point, BubbleHandler bubble)
     {
-        // The y < cols test has to come first so the lookup is not made past the current end.
-        if (point.y < this.cols && this.grid[point.x, point.y] != null && this.grid[point.x, point.y].bubbleInfo.t == (int)BubbleType.GhostAlways)
+        // The y < depth test has to come first so the lookup is not made past the current end.
+        if (point.y < this.depth && this.grid[point.x, point.y] != null && this.grid[point.x, point.y].bubbleInfo.t == (int)BubbleType.GhostAlways)
         {
             this.remainGhostBubble = this.grid[point.x, point.y];
         }
 
         // Only one extension of 50 happens, so a y more than 50 past the end still overflows.
-        if (point.y >= cols)
+        if (point.y >= depth)
         {
             this.ExtendGrid();
         }
@@ -561,9 +561,9 @@ public class BubbleGrid : MonoBehaviour
     {
         List<BubbleHandler> bubbles = new List<BubbleHandler>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 if (this.grid[i, j] != null && this.grid[i, j].state == BubbleState.Cloud)
                 {
@@ -583,9 +583,9 @@ public class BubbleGrid : MonoBehaviour
     {
         List<BubbleHandler> bubbles = new List<BubbleHandler>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 if (this.grid[i, j] != null)
                 {
@@ -605,9 +605,9 @@ public class BubbleGrid : MonoBehaviour
     {
         List<BubbleHandler> bubbles = new List<BubbleHandler>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 if (this.grid[i, j] != null)
                 {
@@ -626,9 +626,9 @@ public class BubbleGrid : MonoBehaviour
     {
         List<BubbleHandler> bubbles = new List<BubbleHandler>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 if (this.grid[i, j] != null && this.grid[i, j].state == BubbleState.Drop)
                 {
@@ -644,15 +644,15 @@ public class BubbleGrid : MonoBehaviour
     {
         List<BubbleHandler> bubbles = new List<BubbleHandler>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 if (this.grid[i, j] != null)
                 {
                     if (this.grid[i, j].bubbleInfo.t == (int)BubbleType.Random
-                        || this.grid[i, j].bubbleInfo.t == (int)BubbleType.Broom
-                        || this.grid[i, j].bubbleInfo.t == (int)BubbleType.Freezer)
+                        || this.grid[i, j].bubbleInfo.t == (int)BubbleType.SpikeEnable
+                        || this.grid[i, j].bubbleInfo.t == (int)BubbleType.SpikeDisable)
                     {
                         bubbles.Add(this.grid[i, j]);
                     }
@@ -667,9 +667,9 @@ public class BubbleGrid : MonoBehaviour
     {
         List<BubbleHandler> ghosts = new List<BubbleHandler>();
 
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 if (this.grid[i, j] != null)
                 {
@@ -690,9 +690,9 @@ public class BubbleGrid : MonoBehaviour
     /// </summary>
     public bool IsCollidingBubble(Vector3 starPos, Vector3 endPos)
     {
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 BubbleHandler bubble = this.Get(new Point(i, j));
 
@@ -701,9 +701,9 @@ public class BubbleGrid : MonoBehaviour
                     continue;
                 }
                 if (bubble.bubbleInfo.t == (int)BubbleType.GhostAlways
-                    || bubble.bubbleInfo.t == (int)BubbleType.Cookie
-                    || bubble.bubbleInfo.t == (int)BubbleType.Per
-                    || bubble.bubbleInfo.t == (int)BubbleType.Sentence
+                    || bubble.bubbleInfo.t == (int)BubbleType.Bumper60
+                    || bubble.bubbleInfo.t == (int)BubbleType.Bumper120
+                    || bubble.bubbleInfo.t == (int)BubbleType.Bumper0
                 )
                 {
                     continue;
@@ -731,9 +731,9 @@ public class BubbleGrid : MonoBehaviour
     {
         float tempDistance = 9999f;
         BubbleHandler bumper = null;
-        for (int i = 0; i < this.rows; ++i)
+        for (int i = 0; i < this.width; ++i)
         {
-            for (int j = 0; j < this.cols; ++j)
+            for (int j = 0; j < this.depth; ++j)
             {
                 BubbleHandler bubble = this.Get(new Point(i, j));
 
@@ -742,9 +742,9 @@ public class BubbleGrid : MonoBehaviour
                     continue;
                 }
 
-                if (bubble.bubbleInfo.t == (int)BubbleType.Cookie
-                    || bubble.bubbleInfo.t == (int)BubbleType.Per
-                    || bubble.bubbleInfo.t == (int)BubbleType.Sentence)
+                if (bubble.bubbleInfo.t == (int)BubbleType.Bumper60
+                    || bubble.bubbleInfo.t == (int)BubbleType.Bumper120
+                    || bubble.bubbleInfo.t == (int)BubbleType.Bumper0)
                 {
                     for (int k = 0; k < 4; ++k)
                     {

@@ -178,10 +178,10 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 		sprite.color = new Color(1f, 1f, 1f, 1f);
 		sprite.transform.eulerAngles = new Vector3(0f, 0f, 0f);
 		// Types 0 and 1000 share the plain colour sprite. 1000 also gets the baby overlay.
-		if (bubbleInfo.t == 0 || bubbleInfo.t == 1000)
+		if (bubbleInfo.t == (int)BubbleType.Normal || bubbleInfo.t == (int)BubbleType.baby)
 		{
 			// Colour 99 has its own sprite and bypasses the bubbleName lookup.
-			if (bubbleInfo.c == 99)
+			if (bubbleInfo.c == (int)BubbleColor.random)
 			{
 				sprite.spriteName = $"bubble_{6}";
 			}
@@ -189,16 +189,16 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 			{
 				sprite.spriteName = bubbleName[bubbleInfo.c];
 			}
-			if (bubbleInfo.t == 1000)
+			if (bubbleInfo.t == (int)BubbleType.baby)
 			{
 				babyAnimator.gameObject.SetActive(true);
 				// Loops until the object is disabled or destroyed, or DoDataExchange runs again.
 				StartCoroutine("CoBabyAnimation");
 			}
 		}
-		else if (bubbleInfo.t == 20 || bubbleInfo.t == 21)
+		else if (bubbleInfo.t == (int)BubbleType.GhostLink || bubbleInfo.t == (int)BubbleType.GhostAlways)
 		{
-			if (bubbleInfo.c == 99)
+			if (bubbleInfo.c == (int)BubbleColor.random)
 			{
 				sprite.spriteName = "ghost";
 			}
@@ -206,7 +206,7 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 			{
 				sprite.spriteName = bubbleGhostName[bubbleInfo.c];
 			}
-			if (bubbleInfo.t == 20)
+			if (bubbleInfo.t == (int)BubbleType.GhostLink)
 			{
 				sprite.color = new Color(1f, 1f, 1f, 1f);
 			}
@@ -217,7 +217,7 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 				sprite.color = new Color(1f, 1f, 1f, 0.47058824f);
 			}
 		}
-		else if (bubbleInfo.t == 1100)
+		else if (bubbleInfo.t == (int)BubbleType.Wolf)
 		{
 			sprite.spriteName = _bubbleName[(BubbleType)bubbleInfo.t];
 			wolfAnimator.gameObject.SetActive(true);
@@ -227,7 +227,7 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 			// extra ones can pile up until DoDataExchange stops the loop.
 			StartCoroutine("CoWolfAnimation");
 		}
-		else if (bubbleInfo.t == 4)
+		else if (bubbleInfo.t == (int)BubbleType.Morph)
 		{
 			bubbleIn.gameObject.SetActive(true);
 			bubbleIn.spriteName = bubbleName[bubbleInfo.c];
@@ -238,51 +238,51 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 			// Type 1101 hides the whole object. Score lookups below still run for it.
 			base.gameObject.SetActive(false);
 		}
-		else if (bubbleInfo.t == 7)
+		else if (bubbleInfo.t == (int)BubbleType.Fire)
 		{
 			sprite.gameObject.SetActive(false);
 			fireAnimator.gameObject.SetActive(true);
 			fireAnimator.Play("Fire");
 		}
-		else if (bubbleInfo.t == 5)
+		else if (bubbleInfo.t == (int)BubbleType.Lightning)
 		{
 			sprite.gameObject.SetActive(false);
 			lightningSpineAnimator.gameObject.SetActive(true);
 		}
-		else if (bubbleInfo.t == 8)
+		else if (bubbleInfo.t == (int)BubbleType.Rainbow)
 		{
 			sprite.gameObject.SetActive(false);
 			rainbowSpineAnimator.gameObject.SetActive(true);
 		}
-		else if (bubbleInfo.t == 6)
+		else if (bubbleInfo.t == (int)BubbleType.Firecracker)
 		{
 			sprite.gameObject.SetActive(false);
 			firecrackerSpineAnimator.gameObject.SetActive(true);
 		}
-		else if (bubbleInfo.t == 30)
+		else if (bubbleInfo.t == (int)BubbleType.SpikeEnable)
 		{
 			bubbleIn.gameObject.SetActive(true);
 			bubbleIn.spriteName = "bbl_spike";
 			sprite.spriteName = $"bbl_mystery";
 		}
-		else if (bubbleInfo.t == 31)
+		else if (bubbleInfo.t == (int)BubbleType.SpikeDisable)
 		{
 			bubbleIn.gameObject.SetActive(true);
 			bubbleIn.spriteName = "bbl_metal";
 			sprite.spriteName = $"bbl_mystery";
 		}
-		else if (bubbleInfo.t == 41)
+		else if (bubbleInfo.t == (int)BubbleType.Bumper60)
 		{
 			sprite.spriteName = _bubbleName[(BubbleType)bubbleInfo.t];
 			// Rotates the shared bounce sprite per variant: 41 by 60°, 42 by 120°, 43 upright.
 			sprite.transform.eulerAngles = new Vector3(0f, 0f, 60f);
 		}
-		else if (bubbleInfo.t == 42)
+		else if (bubbleInfo.t == (int)BubbleType.Bumper120)
 		{
 			sprite.spriteName = _bubbleName[(BubbleType)bubbleInfo.t];
 			sprite.transform.eulerAngles = new Vector3(0f, 0f, 120f);
 		}
-		else if (bubbleInfo.t == 43)
+		else if (bubbleInfo.t == (int)BubbleType.Bumper0)
 		{
 			sprite.spriteName = _bubbleName[(BubbleType)bubbleInfo.t];
 		}
@@ -371,7 +371,7 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 		MatchAnimationHandler matchAnimation = Widget.Create<MatchAnimationHandler>();
 		matchAnimation.transform.parent = base.transform;
 		matchAnimation.transform.localPosition = Vector3.zero + Vector3.back * 1f;
-		if (bubbleInfo.t == 1100)
+		if (bubbleInfo.t == (int)BubbleType.Wolf)
 		{
 			matchAnimation.transform.localScale = Vector3.one * 3f;
 		}
@@ -474,7 +474,7 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 		HOTween.Kill(base.gameObject.GetInstanceID().ToString());
 		// Ghost bubbles skip the offset delay and the fall. They score at once via
 		// CoAnimationGhost.
-		if (bubbleInfo.t == 20 || bubbleInfo.t == 21)
+		if (bubbleInfo.t == (int)BubbleType.GhostLink || bubbleInfo.t == (int)BubbleType.GhostAlways)
 		{
 			StartCoroutine(CoAnimationGhost(returnPoint));
 			yield break;
@@ -482,7 +482,7 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 		yield return new WaitForSeconds(offsetTime);
 		// A dropped wolf pops in place instead of falling. CoAnimationMatch reports matchScore
 		// here, not dropScore.
-		if (bubbleInfo.t == 1100)
+		if (bubbleInfo.t == (int)BubbleType.Wolf)
 		{
 			wolfAnimator.gameObject.SetActive(false);
 			StartCoroutine(CoAnimationMatch(0f, point, -1, returnPoint));

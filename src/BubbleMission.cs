@@ -104,13 +104,13 @@ public class BubbleMission : MonoBehaviour
 
         this.missionIcons.Add(missionIcon);
 
-        if (bubble.bubbleInfo.t == 1000)
+        if (bubble.bubbleInfo.t == (int)BubbleType.baby)
         {
             missionIcon.sprite.spriteName = "icon_baby";
 
             DataContainer<Data.Root>.Data.userdata.record.BubblePopBabyCount++;
         }
-        else if (bubble.bubbleInfo.t == 1200)
+        else if (bubble.bubbleInfo.t == (int)BubbleType.Carrot)
         {
             SoundManager.Instance.Play("mission_carrot", Director.Instance.volumeRate);
 
@@ -118,7 +118,7 @@ public class BubbleMission : MonoBehaviour
 
             DataContainer<Data.Root>.Data.userdata.record.BubblePopCarrotCount++;
         }
-        else if (bubble.bubbleInfo.t == 1100)
+        else if (bubble.bubbleInfo.t == (int)BubbleType.Wolf)
         {
             missionIcon.sprite.spriteName = "icon_goal_wolf";
 
@@ -183,7 +183,7 @@ public class BubbleMission : MonoBehaviour
         seq.Insert(0f, HOTween.To(missionIcon.transform, time, parm));
         seq.Play();
 
-        if (bubble.bubbleInfo.t == 1000)
+        if (bubble.bubbleInfo.t == (int)BubbleType.baby)
         {
             LandingHappy();
         }

@@ -1084,7 +1084,7 @@ public class EditSceneHandler : MonoBehaviour, IHandlerBase,IGameScene {
     private void OnClickFire()
     {
         editCtrl.currentBubble.c = 0;
-        editCtrl.currentBubble.t = (int)BubbleType.fireCracker;
+        editCtrl.currentBubble.t = (int)BubbleType.fire;
         currentBubble.SetData(editCtrl.currentBubble, false);
     }
     private void OnClickLightning()

@@ -72,7 +72,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
         // Fit to width first; if the board at that scale would be taller than the screen minus a
         // margin of 4, refit to height instead. Example: width 10, screen 12 x 9 gives scale 1.2,
         // 1.2 * 0.866 * 16 = 16.6 > 5, so height decides.
-        if (scale * 0.866f * 16 > screenSize.y - 4)
+        if (scale * 0.866f * Coordinate.height > screenSize.y - 4)
             scale = (screenSize.y - 4) / (0.866f * Coordinate.height);
 		// Every row is 0.866 of a column wide in height, so both cell sizes come from the same
 		// scale and the board keeps its proportions.
@@ -102,7 +102,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
         for (int i = 0; i < 3; i++)
         {
             itemNone[i].SetActive(false);
-            if (currentlevel.boardCondition.item.Length <= i || currentlevel.boardCondition.item[i] == 0)
+            if (currentlevel.boardCondition.item.Length <= i || currentlevel.boardCondition.item[i] == (int)BubbleItems.none)
             {
                 itemNone[i].SetActive(true);
             }

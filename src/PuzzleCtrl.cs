@@ -559,7 +559,7 @@ public class PuzzleCtrl : MonoBehaviour {
 			}
 		}
 
-		if( shooter.bubbleInfo.t == 0 && remainColor.FindIndex( delegate(int c) {
+		if( shooter.bubbleInfo.t == (int)BubbleType.Normal && remainColor.FindIndex( delegate(int c) {
 			return c == shooter.bubbleInfo.c ;
 		}) < 0 ){
 			Data.Bubble temp = new Data.Bubble();
@@ -572,7 +572,7 @@ public class PuzzleCtrl : MonoBehaviour {
 			shooter.SetData(temp, false) ;
 		}
 
-		if( nextShooter.bubbleInfo.t == 0 && remainColor.FindIndex( delegate(int c) {
+		if( nextShooter.bubbleInfo.t == (int)BubbleType.Normal && remainColor.FindIndex( delegate(int c) {
 			return c == nextShooter.bubbleInfo.c ;
 		}) < 0 ){
 			Data.Bubble temp = new Data.Bubble();
@@ -600,11 +600,11 @@ public class PuzzleCtrl : MonoBehaviour {
 			int ran = Random.Range(0,99) ;
 
 			if( ran < 43 )
-				temp.t = 7 ;
+				temp.t = (int)BubbleType.Fire ;
 			else if( ran < 87 )
-				temp.t = 6 ;
+				temp.t = (int)BubbleType.Firecracker ;
 			else 
-				temp.t = 5 ;
+				temp.t = (int)BubbleType.Lightning ;
 
 			shooter.SetData(temp, false) ;
 			shooter.isComboBubble = true ;
@@ -705,7 +705,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		moveShooter = shooter ;
 
 
-        if( (IsSpecialBubble(this.moveShooter.bubbleInfo.t) || this.moveShooter.bubbleInfo.t == 8) && !moveShooter.isComboBubble && null != this.onUseItem ) {
+        if( (IsSpecialBubble(this.moveShooter.bubbleInfo.t) || this.moveShooter.bubbleInfo.t == (int)BubbleType.Rainbow) && !moveShooter.isComboBubble && null != this.onUseItem ) {
             this.onUseItem(((BubbleType)this.moveShooter.bubbleInfo.t).ToString() , false ) ;
         } else if( this.moveShooter.isComboBubble && null != this.onUseItem )
             this.onUseItem( ((BubbleType)this.moveShooter.bubbleInfo.t).ToString(), true );
@@ -791,17 +791,17 @@ public class PuzzleCtrl : MonoBehaviour {
 		// Type 8 matches any colour: every neighbouring type 2 bubble is taken, and each
 		// neighbouring matchable bubble brings its whole same-colour group, with no minimum group
 		// size.
-		if( moveShooter.bubbleInfo.t == 8 ) {
+		if( moveShooter.bubbleInfo.t == (int)BubbleType.Rainbow ) {
 			List<BubbleHandler> matchTargets = new List<BubbleHandler>();
 			matchTargets.Add(moveShooter);
 
 			List<Point> points = Coordinate.GetNeighborPoints( new Point(moveShooter.bubbleInfo.x , moveShooter.bubbleInfo.y) );
 			for( int j = 0 ; j < points.Count ; j++ ) {
 				BubbleHandler neighborBubble = grid.Get(points[j]);
-				if( neighborBubble != null && neighborBubble.bubbleInfo.t == 2 )
+				if( neighborBubble != null && neighborBubble.bubbleInfo.t == (int)BubbleType.Ice )
 					matchTargets.Add( neighborBubble );
 				else if( neighborBubble != null ) {
-					if( neighborBubble.bubbleInfo.t == 0 || neighborBubble.bubbleInfo.t == 4 || neighborBubble.bubbleInfo.t == 1000 || neighborBubble.bubbleInfo.t == 20)  {
+					if( neighborBubble.bubbleInfo.t == (int)BubbleType.Normal || neighborBubble.bubbleInfo.t == (int)BubbleType.Morph || neighborBubble.bubbleInfo.t == (int)BubbleType.baby || neighborBubble.bubbleInfo.t == (int)BubbleType.GhostLink)  {
 						List<BubbleHandler> subBubbles = GetMatchBubble( neighborBubble );
 
 						for( int k = 0 ; k < subBubbles.Count ; k++ ) {
@@ -853,7 +853,7 @@ public class PuzzleCtrl : MonoBehaviour {
 				if( targetBubble != null  &&  matchTargets.FindIndex(delegate(BubbleHandler item) {
 					return item.gameObject == targetBubble.gameObject ;
 				}) < 0 && targetBubble.bubbleInfo.c == matchTargets[i].bubbleInfo.c ) {
-					if( targetBubble.bubbleInfo.t == 0 || targetBubble.bubbleInfo.t == 4 || targetBubble.bubbleInfo.t == 1000 || targetBubble.bubbleInfo.t == 20) 
+					if( targetBubble.bubbleInfo.t == (int)BubbleType.Normal || targetBubble.bubbleInfo.t == (int)BubbleType.Morph || targetBubble.bubbleInfo.t == (int)BubbleType.baby || targetBubble.bubbleInfo.t == (int)BubbleType.GhostLink) 
 						matchTargets.Add( targetBubble );
 				}
 			}
@@ -876,7 +876,7 @@ public class PuzzleCtrl : MonoBehaviour {
 
 			if( targetBubble != null && matchtargets.FindIndex(delegate(BubbleHandler item) {
 				return item.gameObject == targetBubble.gameObject ;
-			}) < 0 && targetBubble.bubbleInfo.t == 1200 ) {
+			}) < 0 && targetBubble.bubbleInfo.t == (int)BubbleType.Carrot ) {
 				matchtargets.Add( targetBubble );
 			}
 		}
@@ -889,7 +889,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		// The check for type 1200 always succeeds when any neighbour was added, since only type
 		// 1200 bubbles are added.
 		if( matchtargets.FindIndex(delegate(BubbleHandler item) {
-			return item.bubbleInfo.t == 1200 ;
+			return item.bubbleInfo.t == (int)BubbleType.Carrot ;
 		}) >= 0 ) {
 			for( int i = 0 ; i < matchtargets.Count ; i ++ ) {
 				matchtargets[i].state = BubbleState.Match ;
@@ -908,13 +908,13 @@ public class PuzzleCtrl : MonoBehaviour {
 
 			if( targetBubble != null && matchtargets.FindIndex(delegate(BubbleHandler item) {
 				return item.gameObject == targetBubble.gameObject ;
-			}) < 0 && targetBubble.bubbleInfo.t == 9 ) {
+			}) < 0 && targetBubble.bubbleInfo.t == (int)BubbleType.Cloud ) {
 				matchtargets.Add( targetBubble );
 			}
 		}
 
 		if( matchtargets.FindIndex(delegate(BubbleHandler item) {
-			return item.bubbleInfo.t == 9 ;
+			return item.bubbleInfo.t == (int)BubbleType.Cloud ;
 		}) >= 0 ) {
 			for( int i = 0 ; i < matchtargets.Count ; i ++ ) {
 				matchtargets[i].state = BubbleState.Cloud ;
@@ -944,7 +944,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		// never hit. Specials in range are returned for the next pass instead of being marked, and
 		// bubbles already in this pass are skipped so no special fires twice.
 		for( int i = 0 ; i < specialBubbles.Count ; i ++ ) {
-			if( specialBubbles[i].bubbleInfo.t == 7 ) {
+			if( specialBubbles[i].bubbleInfo.t == (int)BubbleType.Fire ) {
 				specialBubbles[i].state = BubbleState.Fire ;
 
 				// Type 7 hits every cell within 2 steps plus its own cell.
@@ -956,10 +956,10 @@ public class PuzzleCtrl : MonoBehaviour {
 					if( targetBubble != null && tempSpecialBubbles.FindIndex(delegate(BubbleHandler item) {
 						return item.gameObject == targetBubble.gameObject ;
 					}) < 0
-					   && targetBubble.bubbleInfo.t != 1 && targetBubble.bubbleInfo.t != 3 &&
-					    targetBubble.bubbleInfo.t != 30 && targetBubble.bubbleInfo.t != 31 &&
-					    targetBubble.bubbleInfo.t != 1100 && targetBubble.bubbleInfo.t != 1101 &&
-					   targetBubble.bubbleInfo.t != 21
+					   && targetBubble.bubbleInfo.t != (int)BubbleType.Metal && targetBubble.bubbleInfo.t != (int)BubbleType.Spike &&
+					    targetBubble.bubbleInfo.t != (int)BubbleType.SpikeEnable && targetBubble.bubbleInfo.t != (int)BubbleType.SpikeDisable &&
+					    targetBubble.bubbleInfo.t != (int)BubbleType.Wolf && targetBubble.bubbleInfo.t != 1101 &&
+					   targetBubble.bubbleInfo.t != (int)BubbleType.GhostAlways
 					) {
 						if(this.IsSpecialBubble( targetBubble.bubbleInfo.t )) {
 							nextSpecialBubbles.Add( targetBubble );
@@ -974,7 +974,7 @@ public class PuzzleCtrl : MonoBehaviour {
 				}
 
 			}
-			else if( specialBubbles[i].bubbleInfo.t == 6 ) {
+			else if( specialBubbles[i].bubbleInfo.t == (int)BubbleType.Firecracker ) {
 				specialBubbles[i].state = BubbleState.Firecracker ;
 
 				// Type 6 hits 6 cells going up from its own row; on odd rows the column moves
@@ -989,10 +989,10 @@ public class PuzzleCtrl : MonoBehaviour {
 					if( targetBubble != null && tempSpecialBubbles.FindIndex(delegate(BubbleHandler item) {
 						return item.gameObject == targetBubble.gameObject ;
 					}) < 0
-					   && targetBubble.bubbleInfo.t != 1 && targetBubble.bubbleInfo.t != 3 &&
-					   targetBubble.bubbleInfo.t != 30 && targetBubble.bubbleInfo.t != 31 &&
-					   targetBubble.bubbleInfo.t != 1100 && targetBubble.bubbleInfo.t != 1101 &&
-					   targetBubble.bubbleInfo.t != 21) {
+					   && targetBubble.bubbleInfo.t != (int)BubbleType.Metal && targetBubble.bubbleInfo.t != (int)BubbleType.Spike &&
+					   targetBubble.bubbleInfo.t != (int)BubbleType.SpikeEnable && targetBubble.bubbleInfo.t != (int)BubbleType.SpikeDisable &&
+					   targetBubble.bubbleInfo.t != (int)BubbleType.Wolf && targetBubble.bubbleInfo.t != 1101 &&
+					   targetBubble.bubbleInfo.t != (int)BubbleType.GhostAlways) {
 
 						if(this.IsSpecialBubble( targetBubble.bubbleInfo.t )) {
 							nextSpecialBubbles.Add( targetBubble );
@@ -1010,7 +1010,7 @@ public class PuzzleCtrl : MonoBehaviour {
 				}
 
 			}
-			else if( specialBubbles[i].bubbleInfo.t == 5 ) {
+			else if( specialBubbles[i].bubbleInfo.t == (int)BubbleType.Lightning ) {
 				specialBubbles[i].state = BubbleState.Lightning ;
 
 				// Type 5 hits every cell in its own row.
@@ -1020,10 +1020,10 @@ public class PuzzleCtrl : MonoBehaviour {
 					if( targetBubble != null && tempSpecialBubbles.FindIndex(delegate(BubbleHandler item) {
 						return item.gameObject == targetBubble.gameObject ;
 					}) < 0
-					   && targetBubble.bubbleInfo.t != 1 && targetBubble.bubbleInfo.t != 3 &&
-					   targetBubble.bubbleInfo.t != 30 && targetBubble.bubbleInfo.t != 31 &&
-					   targetBubble.bubbleInfo.t != 1100 && targetBubble.bubbleInfo.t != 1101 &&
-					   targetBubble.bubbleInfo.t != 21) {
+					   && targetBubble.bubbleInfo.t != (int)BubbleType.Metal && targetBubble.bubbleInfo.t != (int)BubbleType.Spike &&
+					   targetBubble.bubbleInfo.t != (int)BubbleType.SpikeEnable && targetBubble.bubbleInfo.t != (int)BubbleType.SpikeDisable &&
+					   targetBubble.bubbleInfo.t != (int)BubbleType.Wolf && targetBubble.bubbleInfo.t != 1101 &&
+					   targetBubble.bubbleInfo.t != (int)BubbleType.GhostAlways) {
 
 						if(this.IsSpecialBubble( targetBubble.bubbleInfo.t )) {
 							nextSpecialBubbles.Add( targetBubble );
@@ -1216,7 +1216,7 @@ public class PuzzleCtrl : MonoBehaviour {
 
 			StartCoroutine(cloudBubbles[i].CoAnimationMatch( offestTime, new Point(x,y) , 1 , delegate(BubbleHandler handler, int _score) {
 
-                if( handler.bubbleInfo.t == 1000 || handler.bubbleInfo.t == 1100 || handler.bubbleInfo.t == 1200 ) {
+                if( handler.bubbleInfo.t == (int)BubbleType.baby || handler.bubbleInfo.t == (int)BubbleType.Wolf || handler.bubbleInfo.t == (int)BubbleType.Carrot ) {
                     this.missionCtrl.SetMission( handler );
                     this.bunnyAnimator.AnimationName= "happy";
 				}
@@ -1297,7 +1297,7 @@ public class PuzzleCtrl : MonoBehaviour {
 				
 				int x = sortMatchTarget[i].bubbleInfo.x;
 				int y = sortMatchTarget[i].bubbleInfo.y ;
-				if( sortMatchTarget[i].bubbleInfo.t == 1000 ) {
+				if( sortMatchTarget[i].bubbleInfo.t == (int)BubbleType.baby ) {
 					missionCtrl.LandingBaby( sortMatchTarget[i] , babyPosition ) ;
 				}
 
@@ -1313,7 +1313,7 @@ public class PuzzleCtrl : MonoBehaviour {
 
 				StartCoroutine(sortMatchTarget[i].CoAnimationMatch( offsetTime, new Point(x,y) , soundIndex , delegate(BubbleHandler handler, int _score) {
 
-					if( handler.bubbleInfo.t == 1000 || handler.bubbleInfo.t == 1100 || handler.bubbleInfo.t == 1200 ) {
+					if( handler.bubbleInfo.t == (int)BubbleType.baby || handler.bubbleInfo.t == (int)BubbleType.Wolf || handler.bubbleInfo.t == (int)BubbleType.Carrot ) {
 						this.missionCtrl.SetMission( handler );
 						this.bunnyAnimator.AnimationName= "happy";
 					}
@@ -1439,7 +1439,7 @@ public class PuzzleCtrl : MonoBehaviour {
 			int x = matchBubbles[i].bubbleInfo.x ;
 			int y = matchBubbles[i].bubbleInfo.y ;
 
-			if( matchBubbles[i].bubbleInfo.t == 1000 ) {
+			if( matchBubbles[i].bubbleInfo.t == (int)BubbleType.baby ) {
 				missionCtrl.LandingBaby( matchBubbles[i] , babyPosition ) ;
 			}
 
@@ -1454,7 +1454,7 @@ public class PuzzleCtrl : MonoBehaviour {
 
 			StartCoroutine(matchBubbles[i].CoAnimationSpecialMatch( matchBubbles[i].effectTime , new Point(x,y) , delegate(BubbleHandler handler, int _score) {
 
-				if( handler.bubbleInfo.t == 1000 || handler.bubbleInfo.t == 1100 || handler.bubbleInfo.t == 1200 ) {
+				if( handler.bubbleInfo.t == (int)BubbleType.baby || handler.bubbleInfo.t == (int)BubbleType.Wolf || handler.bubbleInfo.t == (int)BubbleType.Carrot ) {
 					this.missionCtrl.SetMission( handler );
 					this.bunnyAnimator.AnimationName= "happy";
 				}
@@ -1556,11 +1556,11 @@ public class PuzzleCtrl : MonoBehaviour {
 			float offset = Random.Range(0, 0.5f);
 			position2.y += offset ;
 
-			if( dropBubbles[i].bubbleInfo.t == 1000 ) {
+			if( dropBubbles[i].bubbleInfo.t == (int)BubbleType.baby ) {
 				missionCtrl.LandingBaby( dropBubbles[i] , babyPosition ) ;
 			}
 
-			if( dropBubbles[i].bubbleInfo.t == 1000 || dropBubbles[i].bubbleInfo.t == 1100 || dropBubbles[i].bubbleInfo.t == 1200 ) {
+			if( dropBubbles[i].bubbleInfo.t == (int)BubbleType.baby || dropBubbles[i].bubbleInfo.t == (int)BubbleType.Wolf || dropBubbles[i].bubbleInfo.t == (int)BubbleType.Carrot ) {
 				if( !isClear ) {
                     dropBubbles[i].babyAnimator.gameObject.SetActive(false);
 					this.missionCtrl.SetMission( dropBubbles[i] );
@@ -1651,8 +1651,8 @@ public class PuzzleCtrl : MonoBehaviour {
 			Data.Bubble newBubble = new Data.Bubble();
 			newBubble.x = temp.x ;
 			newBubble.y = temp.y ;
-			newBubble.t = 0 ;
-			newBubble.c = 99 ;
+			newBubble.t = (int)BubbleType.Normal ;
+			newBubble.c = (int)BubbleColor.random ;
 			emptyPoints.RemoveAt(index) ;
 
 			grid.Create(newBubble , currentLevel.boardCondition.color);
@@ -1716,7 +1716,7 @@ public class PuzzleCtrl : MonoBehaviour {
 			newBubble.x = 0 ;
 			newBubble.y = 0 ;
 			newBubble.c = currentLevel.boardCondition.color[Random.Range(0,currentLevel.boardCondition.color.Length)] ;
-			newBubble.t = 0 ;
+			newBubble.t = (int)BubbleType.Normal ;
 
 			BubbleHandler createWidgets = Widget.Create<BubbleHandler>();
 			createWidgets.transform.parent = this.transform ;
@@ -1763,7 +1763,7 @@ public class PuzzleCtrl : MonoBehaviour {
 
 
 	private bool IsSpecialBubble( int type ) {
-		if( type == 5 || type == 6 || type == 7 ) 
+		if( type == (int)BubbleType.Lightning || type == (int)BubbleType.Firecracker || type == (int)BubbleType.Fire ) 
 			return true ;
 
 		return false ;
@@ -1801,7 +1801,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		for( int i = 0 ; i < points.Count ; i ++ ) {
 			BubbleHandler findBubble = grid.Get(points[i]);
 			if( findBubble != null ) {
-				if( findBubble.bubbleInfo.t == 3 || findBubble.bubbleInfo.t == 30 ) {
+				if( findBubble.bubbleInfo.t == (int)BubbleType.Spike || findBubble.bubbleInfo.t == (int)BubbleType.SpikeEnable ) {
 					moveShooter.state = BubbleState.Spike ;
 					return true;
 				}
@@ -1820,7 +1820,7 @@ public class PuzzleCtrl : MonoBehaviour {
 			List<Point> points = Coordinate.GetNeighborPoints( new Point( matchBubbles[i].bubbleInfo.x , matchBubbles[i].bubbleInfo.y) );
 			for( int j = 0 ; j < points.Count ; j ++ ) {
 				BubbleHandler iceBubble = grid.Get(points[j]) ;
-				if( iceBubble!= null && iceBubble.bubbleInfo.t == 2 && iceBubble.state != BubbleState.Match) {
+				if( iceBubble!= null && iceBubble.bubbleInfo.t == (int)BubbleType.Ice && iceBubble.state != BubbleState.Match) {
 
 					if( !soundPlay ) {
 						SingletonMonoBehaviour<SoundManager>.Instance.Play("bubble_ice", SingletonMonoBehaviour<Director>.Instance.volumeRate, 1f, false);
@@ -1831,10 +1831,10 @@ public class PuzzleCtrl : MonoBehaviour {
 					// Ice becomes a normal bubble of the matching colour; next to a type 1200
 					// match it gets a random colour in 0..3.
 					Data.Bubble newData = iceBubble.bubbleInfo;
-					newData.t = 0 ;
+					newData.t = (int)BubbleType.Normal ;
 					newData.c = matchBubbles[i].bubbleInfo.c ;
 
-					if(matchBubbles[i].bubbleInfo.t == 1200){ 
+					if(matchBubbles[i].bubbleInfo.t == (int)BubbleType.Carrot){ 
 						newData.c = Random.Range(0,4);
 					}
 
@@ -1861,7 +1861,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		Sequence seq = new Sequence(new SequenceParms());
 
 		for( int i = 0 ; i < changeBubbles.Count ; i ++ ) {
-			if( changeBubbles[i].bubbleInfo.t == 4 ) {
+			if( changeBubbles[i].bubbleInfo.t == (int)BubbleType.Morph ) {
 				seq.Insert(0 , HOTween.To( changeBubbles[i].bubbleIn.transform , 0.2f , new TweenParms().Prop("localScale", Vector3.zero)));
 			}
 		}
@@ -1870,19 +1870,19 @@ public class PuzzleCtrl : MonoBehaviour {
 		for( int i = 0 ; i < changeBubbles.Count ; i ++ ) {
 			Data.Bubble newData = changeBubbles[i].bubbleInfo;
 
-			if( changeBubbles[i].bubbleInfo.t == 4 ) {
+			if( changeBubbles[i].bubbleInfo.t == (int)BubbleType.Morph ) {
 				newData.c = currentLevel.boardCondition.color[Random.Range(0,currentLevel.boardCondition.color.Length)] ;
 			}
-			else if( changeBubbles[i].bubbleInfo.t == 30 ) {
-				newData.t = 31 ;
+			else if( changeBubbles[i].bubbleInfo.t == (int)BubbleType.SpikeEnable ) {
+				newData.t = (int)BubbleType.SpikeDisable ;
 			}
-			else if( changeBubbles[i].bubbleInfo.t == 31 ) {
-				newData.t = 30 ;
+			else if( changeBubbles[i].bubbleInfo.t == (int)BubbleType.SpikeDisable ) {
+				newData.t = (int)BubbleType.SpikeEnable ;
 			}
 
 			changeBubbles[i].SetData( newData, false) ;
 
-			if( changeBubbles[i].bubbleInfo.t == 4 ) {
+			if( changeBubbles[i].bubbleInfo.t == (int)BubbleType.Morph ) {
 				seq.Insert(0.2f , HOTween.To( changeBubbles[i].bubbleIn.transform , 0.1f , new TweenParms().Prop("localScale", Vector3.one)));
 			}
         }
@@ -1911,21 +1911,21 @@ public class PuzzleCtrl : MonoBehaviour {
 			// fades out to about half, after the given delay.
 			Data.Bubble newData = ghostBubbles[i].bubbleInfo;
 			
-			if( ghostBubbles[i].bubbleInfo.t == 20 ) {
-				newData.t = 21 ;
+			if( ghostBubbles[i].bubbleInfo.t == (int)BubbleType.GhostLink ) {
+				newData.t = (int)BubbleType.GhostAlways ;
 			}
-			else if( ghostBubbles[i].bubbleInfo.t == 21 ) {
-				newData.t = 20 ;
+			else if( ghostBubbles[i].bubbleInfo.t == (int)BubbleType.GhostAlways ) {
+				newData.t = (int)BubbleType.GhostLink ;
 			}
 			
 			ghostBubbles[i].SetData( newData , false ) ;
 			
-			if( ghostBubbles[i].bubbleInfo.t == 20) {
+			if( ghostBubbles[i].bubbleInfo.t == (int)BubbleType.GhostLink) {
 
 				ghostBubbles[i].sprite.color = new Color( 1 , 1 , 1 ,0.47058823529411764705882352941176f ) ;
 				seq.Insert(offestTime, HOTween.To( ghostBubbles[i].sprite , 0.3f , new TweenParms().Prop("color", new Color(1 ,1 ,1 ,1))));
 			}
-			else if( ghostBubbles[i].bubbleInfo.t == 21 ) {
+			else if( ghostBubbles[i].bubbleInfo.t == (int)BubbleType.GhostAlways ) {
 
 				ghostBubbles[i].sprite.color = new Color( 1 , 1 , 1 , 1 ) ;
 				seq.Insert(offestTime, HOTween.To( ghostBubbles[i].sprite , 0.3f , new TweenParms().Prop("color", new Color(1 ,1 ,1 ,0.47058823529411764705882352941176f))));
@@ -1948,16 +1948,16 @@ public class PuzzleCtrl : MonoBehaviour {
 		prevDirectionCount = this.directionCount ;
 
 		for( int i = 0 ; i < directions.Count ; i ++ ) {
-			if( shooter.bubbleInfo.t == 5 ) {
+			if( shooter.bubbleInfo.t == (int)BubbleType.Lightning ) {
 				this.directions[i].GetComponent<tk2dSprite>().spriteName = "dots_guide-thunder" ;
 			}
-			else if( shooter.bubbleInfo.t == 6 ) {
+			else if( shooter.bubbleInfo.t == (int)BubbleType.Firecracker ) {
 				this.directions[i].GetComponent<tk2dSprite>().spriteName = "dots_guide-fire-cracker" ;
 			}
-			else if( shooter.bubbleInfo.t == 7 ) {
+			else if( shooter.bubbleInfo.t == (int)BubbleType.Fire ) {
 				this.directions[i].GetComponent<tk2dSprite>().spriteName = "dots_guide-fire" ;
 			}
-			else if( shooter.bubbleInfo.t == 8 ) {
+			else if( shooter.bubbleInfo.t == (int)BubbleType.Rainbow ) {
 				if( this.isFullGuide )
 					this.directions[i].GetComponent<tk2dSprite>().spriteName = superGuideRainbowSpriteNames[ Mathf.Abs( i - this.directionCount ) % superGuideRainbowSpriteNames.Length ] ;
 				else 
@@ -1965,9 +1965,9 @@ public class PuzzleCtrl : MonoBehaviour {
 			}
 			else {
 				if( this.isFullGuide )
-					this.directions[i].GetComponent<tk2dSprite>().spriteName = shooter.bubbleInfo.t == 0 ? superGuideSpriteNames[ shooter.bubbleInfo.c ] : "guide" ;
+					this.directions[i].GetComponent<tk2dSprite>().spriteName = shooter.bubbleInfo.t == (int)BubbleType.Normal ? superGuideSpriteNames[ shooter.bubbleInfo.c ] : "guide" ;
 				else
-					this.directions[i].GetComponent<tk2dSprite>().spriteName = shooter.bubbleInfo.t == 0 ? normalSpriteNames[ shooter.bubbleInfo.c ] : "guide" ;
+					this.directions[i].GetComponent<tk2dSprite>().spriteName = shooter.bubbleInfo.t == (int)BubbleType.Normal ? normalSpriteNames[ shooter.bubbleInfo.c ] : "guide" ;
 			}
 
 
@@ -2060,7 +2060,7 @@ public class PuzzleCtrl : MonoBehaviour {
 				// lists so the tween stops where the bubble will park.
 				for( int i = movePaths.Count -1 ; i >= 0 ; i -- ) {
 					
-					if( this.grid.Get(pathPoints[i]) == null || grid.Get(pathPoints[i]).bubbleInfo.t == 21 ) {
+					if( this.grid.Get(pathPoints[i]) == null || grid.Get(pathPoints[i]).bubbleInfo.t == (int)BubbleType.GhostAlways ) {
 						this.parkingStateInfo.destPoint = pathPoints[i] ;
 						break ;
 					}
@@ -2105,7 +2105,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		if( this.offset > 1f) {
 			this.offset = 0f ;
 
-			if( shooter.bubbleInfo.t == 8 )
+			if( shooter.bubbleInfo.t == (int)BubbleType.Rainbow )
 				this.directionCount ++ ;
 		}
 		else 
@@ -2245,7 +2245,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		// The special type and combo flag stay with the current bubble across the swap: it is
 		// shown plain while moving and gets them back when the tween ends.
 		int t = shooter.bubbleInfo.t ;
-		shooter.bubbleInfo.t = 0 ;
+		shooter.bubbleInfo.t = (int)BubbleType.Normal ;
 		bool isCombo = shooter.isComboBubble ;
 		shooter.isComboBubble = false ;
 		shooter.SetData(shooter.bubbleInfo , false);
@@ -2310,7 +2310,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		shooterState = ShooterState.None;
 		
 		Data.Bubble temp = shooter.bubbleInfo;
-		temp.t = 0 ;
+		temp.t = (int)BubbleType.Normal ;
 		shooter.SetData( temp ,false) ;
         shooterState = ShooterState.Stay;
         
@@ -2323,7 +2323,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		this.shooterState = ShooterState.None;
 		
 		Data.Bubble temp = shooter.bubbleInfo;
-		temp.t = 5 ;
+		temp.t = (int)BubbleType.Lightning ;
 		shooter.SetData( temp,false ) ;
 		
 		this.shooterState = ShooterState.Stay;
@@ -2336,7 +2336,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		this.shooterState = ShooterState.None;
 		
 		Data.Bubble temp = shooter.bubbleInfo;
-		temp.t = 6 ;
+		temp.t = (int)BubbleType.Firecracker ;
 		shooter.SetData( temp ,false) ;
 		
 		this.shooterState = ShooterState.Stay;
@@ -2349,7 +2349,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		this.shooterState = ShooterState.None;
 		
 		Data.Bubble temp = shooter.bubbleInfo;
-		temp.t = 7 ;
+		temp.t = (int)BubbleType.Fire ;
 		shooter.SetData( temp ,false) ;
 
 		this.shooterState = ShooterState.Stay;
@@ -2363,7 +2363,7 @@ public class PuzzleCtrl : MonoBehaviour {
 		this.shooterState = ShooterState.None;
 		
 		Data.Bubble temp = shooter.bubbleInfo;
-		temp.t = 8 ;
+		temp.t = (int)BubbleType.Rainbow ;
 		shooter.SetData( temp  , false) ;
 		
 		this.shooterState = ShooterState.Stay;

@@ -17,19 +17,18 @@ public readonly struct BubbleType : System.IEquatable<BubbleType>
 	public static readonly BubbleType Random = new BubbleType(4), Morph = Random, morph = Random;
 	public static readonly BubbleType Lightning = new BubbleType(5), lightning = Lightning;
 	public static readonly BubbleType Firecracker = new BubbleType(6), firecracker = Firecracker;
-	public static readonly BubbleType Fire = new BubbleType(7), fireCracker = Fire;
+	public static readonly BubbleType Fire = new BubbleType(7), fire = Fire;
 	public static readonly BubbleType Rainbow = new BubbleType(8), rainbowBubble = Rainbow;
-	public static readonly BubbleType Cloud = new BubbleType(9), YarnBall = Cloud, cloud = Cloud;
+	public static readonly BubbleType Cloud = new BubbleType(9), cloud = Cloud;
 	public static readonly BubbleType GhostLink = new BubbleType(20), ghostEnable = GhostLink;
 	public static readonly BubbleType GhostAlways = new BubbleType(21), ghostDisable = GhostAlways;
-	// The spike/metal shell that toggles every turn: Broom shows the spike, Freezer the metal.
-	public static readonly BubbleType Broom = new BubbleType(30), spikeEnable = Broom;
-	public static readonly BubbleType Freezer = new BubbleType(31), spikeDisable = Freezer;
-	// Bumpers; the grid calls them Cookie, Per and Sentence (skipped by IsCollidingBubble, handled by
-	// GetCollidingBumper).
-	public static readonly BubbleType Bumper60 = new BubbleType(41), bumper60 = Bumper60, Cookie = Bumper60;
-	public static readonly BubbleType Bumper120 = new BubbleType(42), bumper120 = Bumper120, Per = Bumper120;
-	public static readonly BubbleType Bumper0 = new BubbleType(43), bumper0 = Bumper0, Sentence = Bumper0;
+	// The spike/metal shell that toggles every turn: SpikeEnable shows the spike, SpikeDisable the metal.
+	public static readonly BubbleType SpikeEnable = new BubbleType(30), spikeEnable = SpikeEnable;
+	public static readonly BubbleType SpikeDisable = new BubbleType(31), spikeDisable = SpikeDisable;
+	// Bumpers (skipped by IsCollidingBubble, handled by GetCollidingBumper).
+	public static readonly BubbleType Bumper60 = new BubbleType(41), bumper60 = Bumper60;
+	public static readonly BubbleType Bumper120 = new BubbleType(42), bumper120 = Bumper120;
+	public static readonly BubbleType Bumper0 = new BubbleType(43), bumper0 = Bumper0;
 	public static readonly BubbleType baby = new BubbleType(1000);
 	public static readonly BubbleType Wolf = new BubbleType(1100), wolf = Wolf;
 	public static readonly BubbleType Carrot = new BubbleType(1200), carrot = Carrot;
@@ -85,8 +84,8 @@ public readonly struct BubbleType : System.IEquatable<BubbleType>
 			case 9: return "Cloud";
 			case 20: return "GhostLink";
 			case 21: return "GhostAlways";
-			case 30: return "Broom";
-			case 31: return "Freezer";
+			case 30: return "SpikeEnable";
+			case 31: return "SpikeDisable";
 			case 41: return "Bumper60";
 			case 42: return "Bumper120";
 			case 43: return "Bumper0";
