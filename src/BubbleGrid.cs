@@ -208,25 +208,25 @@ public class BubbleGrid : MonoBehaviour
             {
                 if (grid[i, j] != null)
                 {
-                    List<Point> temp = Coordinate.GetNeighborPoints(new Point(i, j));
+                    List<Point> neighborPoints = Coordinate.GetNeighborPoints(new Point(i, j));
 
-                    for (int k = 0; k < temp.Count; ++k)
+                    for (int k = 0; k < neighborPoints.Count; ++k)
                     {
                         // Drops neighbours that are off the board or in row 0; odd rows hold one
                         // fewer cell (width - 1 = 10) than even rows (11), matching the offset hex
                         // layout.
-                        if (temp[k].x < 0 || temp[k].y < 1 || (temp[k].y % 2 == 1 && temp[k].x >= width - 1) || (temp[k].y % 2 == 0 && temp[k].x >= width) || temp[k].y >= depth)
+                        if (neighborPoints[k].x < 0 || neighborPoints[k].y < 1 || (neighborPoints[k].y % 2 == 1 && neighborPoints[k].x >= width - 1) || (neighborPoints[k].y % 2 == 0 && neighborPoints[k].x >= width) || neighborPoints[k].y >= depth)
                         {
                             continue;
                         }
 
-                        if (grid[temp[k].x, temp[k].y] == null)
+                        if (grid[neighborPoints[k].x, neighborPoints[k].y] == null)
                         {
                             // Linear duplicate check, so this costs time in proportion to how many
                             // vacant points are already listed.
-                            if (vacantPoints.FindIndex(item => item == new Point(temp[k].x, temp[k].y)) < 0)
+                            if (vacantPoints.FindIndex(item => item == new Point(neighborPoints[k].x, neighborPoints[k].y)) < 0)
                             {
-                                vacantPoints.Add(new Point(temp[k].x, temp[k].y));
+                                vacantPoints.Add(new Point(neighborPoints[k].x, neighborPoints[k].y));
                             }
                         }
                     }
@@ -453,24 +453,24 @@ public class BubbleGrid : MonoBehaviour
     {
         Vector3 pos = Coordinate.PuzzleToWorld(bubble.x, bubble.y);
         pos.z = 0.0f;
-        Data.Bubble pBubblebubble = new Data.Bubble();
-        pBubblebubble.x = bubble.x;
-        pBubblebubble.y = bubble.y;
-        pBubblebubble.c = bubble.c;
-        pBubblebubble.t = bubble.t;
+        Data.Bubble bubbleCopy = new Data.Bubble();
+        bubbleCopy.x = bubble.x;
+        bubbleCopy.y = bubble.y;
+        bubbleCopy.c = bubble.c;
+        bubbleCopy.t = bubble.t;
 
         // Colour 99 or the Random type means "pick any colour from the palette"; color must not be
         // empty or the index is out of range.
-        if (pBubblebubble.t == (int)BubbleType.Random || pBubblebubble.c == (int)BubbleColor.random)
+        if (bubbleCopy.t == (int)BubbleType.Random || bubbleCopy.c == (int)BubbleColor.random)
         {
-            pBubblebubble.c = color[UnityEngine.Random.Range(0, color.Length)];
+            bubbleCopy.c = color[UnityEngine.Random.Range(0, color.Length)];
         }
 
         BubbleHandler pBubble = Widget.Create<BubbleHandler>();
         pBubble.transform.parent = this.transform;
         pBubble.transform.localPosition = pos;
 
-        if (pBubblebubble.t == (int)BubbleType.Wolf)
+        if (bubbleCopy.t == (int)BubbleType.Wolf)
         {
             // Wolves sit 0.2 nearer the camera so they draw above neighbouring bubbles.
             pBubble.transform.localPosition += Vector3.back * 0.2f;
@@ -479,7 +479,7 @@ public class BubbleGrid : MonoBehaviour
         pBubble.transform.localScale = Vector3.one * Coordinate.sizeX;
         pBubble.name = "bubble";
 
-        pBubble.SetData(pBubblebubble, false);
+        pBubble.SetData(bubbleCopy, false);
 
         grid[bubble.x, bubble.y] = pBubble;
     }
@@ -688,7 +688,7 @@ public class BubbleGrid : MonoBehaviour
     /// True when the segment passes within the hit radius of any bubble centre. GhostAlways is
     /// passed through, and bumper types are handled by GetCollidingBumper instead.
     /// </summary>
-    public bool IsCollidingBubble(Vector3 starPos, Vector3 endPos)
+    public bool IsCollidingBubble(Vector3 startPos, Vector3 endPos)
     {
         for (int i = 0; i < this.width; ++i)
         {
@@ -711,7 +711,7 @@ public class BubbleGrid : MonoBehaviour
 
                 // Grid positions are local, so the board's world position is added to compare
                 // against world-space shot points.
-                float tempDistance = Coordinate.GetDistancePointToLine(this.transform.position + Coordinate.PuzzleToWorld(new Point(i, j)), starPos, endPos);
+                float tempDistance = Coordinate.GetDistancePointToLine(this.transform.position + Coordinate.PuzzleToWorld(new Point(i, j)), startPos, endPos);
 
                 if (tempDistance <= Coordinate.sizeX * collisionRate)
                 {
@@ -724,12 +724,12 @@ public class BubbleGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// Finds the bumper whose square edge the segment crosses nearest to starPos, and records which
+    /// Finds the bumper whose square edge the segment crosses nearest to startPos, and records which
     /// edge (0-3) in bumperIndex.
     /// </summary>
-    public BubbleHandler GetCollidingBumper(Vector3 starPos, Vector3 endPos)
+    public BubbleHandler GetCollidingBumper(Vector3 startPos, Vector3 endPos)
     {
-        float tempDistance = 9999f;
+        float nearestDistance = 9999f;
         BubbleHandler bumper = null;
         for (int i = 0; i < this.width; ++i)
         {
@@ -748,16 +748,16 @@ public class BubbleGrid : MonoBehaviour
                 {
                     for (int k = 0; k < 4; ++k)
                     {
-                        Vector3 intersectPoint = Coordinate.GetIntersectPoint(starPos, endPos,
+                        Vector3 intersectPoint = Coordinate.GetIntersectPoint(startPos, endPos,
                                                                         bubble.squrePositions[k % 4].transform.position,
                                                                         bubble.squrePositions[(k + 1) % 4].transform.position);
 
                         // Vector3.zero is taken to mean "no intersection", and a hit at the start
                         // point itself is ignored so a shot that bounced off an edge does not hit
                         // it again at once.
-                        if (starPos != intersectPoint && intersectPoint != Vector3.zero && Vector2.Distance(starPos, intersectPoint) < tempDistance)
+                        if (startPos != intersectPoint && intersectPoint != Vector3.zero && Vector2.Distance(startPos, intersectPoint) < nearestDistance)
                         {
-                            tempDistance = Vector2.Distance(starPos, intersectPoint);
+                            nearestDistance = Vector2.Distance(startPos, intersectPoint);
                             bumper = this.grid[i, j];
                             bumper.bumperIndex = k;
                         }

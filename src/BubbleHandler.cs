@@ -16,7 +16,7 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 	/// Sprite names for special bubble types, looked up by casting bubbleInfo.t to BubbleType. A
 	/// type missing here throws KeyNotFoundException in the fallback branch of DoDataExchange.
 	/// </summary>
-	private Dictionary<BubbleType, string> _bubbleName = new Dictionary<BubbleType, string>
+	private Dictionary<BubbleType, string> typeSpriteName = new Dictionary<BubbleType, string>
 	{
 		{
 			BubbleType.Carrot,
@@ -219,7 +219,7 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 		}
 		else if (bubbleInfo.t == (int)BubbleType.Wolf)
 		{
-			sprite.spriteName = _bubbleName[(BubbleType)bubbleInfo.t];
+			sprite.spriteName = typeSpriteName[(BubbleType)bubbleInfo.t];
 			wolfAnimator.gameObject.SetActive(true);
 			wolfAnimator.loop = true;
 			wolfAnimator.AnimationName = "idle";
@@ -273,22 +273,22 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 		}
 		else if (bubbleInfo.t == (int)BubbleType.Bumper60)
 		{
-			sprite.spriteName = _bubbleName[(BubbleType)bubbleInfo.t];
+			sprite.spriteName = typeSpriteName[(BubbleType)bubbleInfo.t];
 			// Rotates the shared bounce sprite per variant: 41 by 60°, 42 by 120°, 43 upright.
 			sprite.transform.eulerAngles = new Vector3(0f, 0f, 60f);
 		}
 		else if (bubbleInfo.t == (int)BubbleType.Bumper120)
 		{
-			sprite.spriteName = _bubbleName[(BubbleType)bubbleInfo.t];
+			sprite.spriteName = typeSpriteName[(BubbleType)bubbleInfo.t];
 			sprite.transform.eulerAngles = new Vector3(0f, 0f, 120f);
 		}
 		else if (bubbleInfo.t == (int)BubbleType.Bumper0)
 		{
-			sprite.spriteName = _bubbleName[(BubbleType)bubbleInfo.t];
+			sprite.spriteName = typeSpriteName[(BubbleType)bubbleInfo.t];
 		}
 		else
 		{
-			sprite.spriteName = _bubbleName[(BubbleType)bubbleInfo.t];
+			sprite.spriteName = typeSpriteName[(BubbleType)bubbleInfo.t];
 		}
 		// The BubbleScore tables must hold an entry for every type that reaches here, including
 		// 1101, or the lookup throws.
@@ -435,20 +435,20 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 		seq.Play();
 		if (state == BubbleState.Lightning || state == BubbleState.LightningMatch)
 		{
-			LightningHandler effect = Widget.Create<LightningHandler>();
-			effect.transform.parent = base.transform;
-			effect.transform.localPosition = Vector3.zero + Vector3.back * 20f;
-			effect.name = "Lightning";
-			effect.Play();
+			LightningHandler lightningEffect = Widget.Create<LightningHandler>();
+			lightningEffect.transform.parent = base.transform;
+			lightningEffect.transform.localPosition = Vector3.zero + Vector3.back * 20f;
+			lightningEffect.name = "Lightning";
+			lightningEffect.Play();
 		}
 		if (state == BubbleState.Fire || state == BubbleState.FireMatch)
 		{
-			FireHandler effect2 = Widget.Create<FireHandler>();
-			effect2.transform.parent = base.transform;
-			effect2.transform.localPosition = Vector3.zero + Vector3.back * 20f;
-			effect2.transform.localScale = Vector3.one * 0.3f;
-			effect2.name = "Fire";
-			effect2.Play();
+			FireHandler fireEffect = Widget.Create<FireHandler>();
+			fireEffect.transform.parent = base.transform;
+			fireEffect.transform.localPosition = Vector3.zero + Vector3.back * 20f;
+			fireEffect.transform.localScale = Vector3.one * 0.3f;
+			fireEffect.name = "Fire";
+			fireEffect.Play();
 		}
 		yield return new WaitForSeconds(0.5f);
 		BubbleScoreHandler scoreWidget = Widget.Create<BubbleScoreHandler>();
@@ -517,11 +517,11 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 		sprite.gameObject.FadeOut(0.3f);
 		bubbleIn.gameObject.FadeOut(0.3f);
 		yield return new WaitForSeconds(0.3f);
-		BubbleScoreHandler score = Widget.Create<BubbleScoreHandler>();
-		score.transform.parent = parent.transform.parent;
-		score.transform.position = base.transform.position + Vector3.back * 50f;
-		score.name = "score";
-		score.SetData(dropScore + string.Empty);
+		BubbleScoreHandler scoreWidget = Widget.Create<BubbleScoreHandler>();
+		scoreWidget.transform.parent = parent.transform.parent;
+		scoreWidget.transform.position = base.transform.position + Vector3.back * 50f;
+		scoreWidget.name = "score";
+		scoreWidget.SetData(dropScore + string.Empty);
 		if (returnPoint != null)
 		{
 			returnPoint(this, dropScore);
@@ -532,11 +532,11 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 	{
 		// A tiny wait so the score appears on a later frame than the drop call.
 		yield return new WaitForSeconds(0.01f);
-		BubbleScoreHandler score = Widget.Create<BubbleScoreHandler>();
-		score.transform.parent = parent.transform.parent;
-		score.transform.position = base.transform.position + Vector3.back * 50f;
-		score.name = "score";
-		score.SetData(dropScore + string.Empty);
+		BubbleScoreHandler scoreWidget = Widget.Create<BubbleScoreHandler>();
+		scoreWidget.transform.parent = parent.transform.parent;
+		scoreWidget.transform.position = base.transform.position + Vector3.back * 50f;
+		scoreWidget.name = "score";
+		scoreWidget.SetData(dropScore + string.Empty);
 		GameObject obj = Object.Instantiate(ghostParticle) as GameObject;
 		obj.transform.parent = parent.transform.parent;
 		obj.transform.position = base.transform.position + Vector3.back * 50f;
@@ -572,12 +572,12 @@ public class BubbleHandler : MonoBehaviour, IHandlerBase, IWidget
 		matchAnimation.transform.localPosition = Vector3.zero;
 		matchAnimation.StartAnimation();
 		yield return new WaitForSeconds(0.5f);
-		BubbleScoreHandler score = Widget.Create<BubbleScoreHandler>();
-		score.transform.parent = parent.transform.parent;
-		score.transform.position = base.transform.position + Vector3.back * 50f;
-		score.name = "score";
+		BubbleScoreHandler scoreWidget = Widget.Create<BubbleScoreHandler>();
+		scoreWidget.transform.parent = parent.transform.parent;
+		scoreWidget.transform.position = base.transform.position + Vector3.back * 50f;
+		scoreWidget.name = "score";
 		// A cleared bubble is always worth a flat 500, whatever its type.
-		score.SetData(500 + string.Empty);
+		scoreWidget.SetData(500 + string.Empty);
 		if (returnPoint != null)
 		{
 			returnPoint(this, 500);

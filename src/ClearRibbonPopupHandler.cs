@@ -31,14 +31,14 @@ public class ClearRibbonPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 
 		// Runs alongside the banner coroutine, so the fireworks play while the banner slides in
 		// and out.
-		StartCoroutine(CoReadyRibbonParticleAnimation());
+		StartCoroutine(CoClearRibbonParticleAnimation());
 	}
 
 
 	public void OnLeavePopup() {
 	}
 	
-	IEnumerator CoReadyRibbonParticleAnimation() {
+	IEnumerator CoClearRibbonParticleAnimation() {
 		for ( int i = 0 ; i < stars.Length ; i++ ) {
 			stars[i].Play();
 			// 사운드 넣기

@@ -23,7 +23,7 @@ public class ComboProgress:MonoBehaviour{
 	/// Gauge percent by combo, indexed by popCombo-1. Only entries 2 to 4, for combos 3 to 5, are
 	/// used by SetGauge.
 	/// </summary>
-	float[] progassFloats = new float[]{16.7f, 29.2f, 41.6f, 54.7f, 100f};
+	float[] gaugePercents = new float[]{16.7f, 29.2f, 41.6f, 54.7f, 100f};
 
 
 	void OnEnable(){
@@ -97,7 +97,7 @@ public class ComboProgress:MonoBehaviour{
 			gaugePos.x = 0.7f;
 			HOTween.To(gaugeRoot.transform, 0.3f, new TweenParms().Prop("localPosition", gaugePos));
 
-			HOTween.To(gaugeImg, 0.3f, new TweenParms().Prop("Percent", progassFloats[popCombo-1]));
+			HOTween.To(gaugeImg, 0.3f, new TweenParms().Prop("Percent", gaugePercents[popCombo-1]));
 
 			comboRoot.transform.localScale = Vector3.zero;
 
@@ -130,7 +130,7 @@ public class ComboProgress:MonoBehaviour{
 			
 			// Plays the drain sound only when the gauge was above combo 2's level and not already
 			// full.
-			if(progassFloats[1] < gaugeImg.Percent && gaugeImg.Percent < 100f)
+			if(gaugePercents[1] < gaugeImg.Percent && gaugeImg.Percent < 100f)
 			{
 				SingletonMonoBehaviour<SoundManager>.Instance.Play("combo_gaugedown", SingletonMonoBehaviour<Director>.Instance.volumeRate, 1f, false);
 			}

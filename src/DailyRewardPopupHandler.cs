@@ -68,8 +68,8 @@ public class DailyRewardPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
         // Range with int arguments excludes the max, so the roll is 1..100. A roll of 30 passes
         // 20, stops at 35, and wins 10 coins.
-        int rate = UnityEngine.Random.Range(1, 101);
-        List<DailyRewardItem> listRewadItem = new List<DailyRewardItem>();
+        int roll = UnityEngine.Random.Range(1, 101);
+        List<DailyRewardItem> leftoverItems = new List<DailyRewardItem>();
         bool isSet = false;
 
         //당첨 체크
@@ -77,13 +77,13 @@ public class DailyRewardPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         {
             // isSet keeps only the first matching threshold as the win. Every later entry, matches
             // included, goes to the leftover list.
-            if (rate <= rewardItems[i].rate && !isSet)
+            if (roll <= rewardItems[i].rate && !isSet)
             {
                 cell.SetData(rewardItems[i]);
                 isSet = true;
             }
             else
-                listRewadItem.Add(rewardItems[i]);
+                leftoverItems.Add(rewardItems[i]);
         }
 
         // 당첨 이외의 것을 끝업이 배정
@@ -95,9 +95,9 @@ public class DailyRewardPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
             // Each leftover is drawn without replacement, so no prize shows on two cells. This
             // needs dailyCells.Count - 1 to be no more than the leftovers.
-            int rand = UnityEngine.Random.Range(0, listRewadItem.Count);
-            dailyCells[i].SetData(listRewadItem[rand]);
-            listRewadItem.RemoveAt(rand);
+            int rand = UnityEngine.Random.Range(0, leftoverItems.Count);
+            dailyCells[i].SetData(leftoverItems[rand]);
+            leftoverItems.RemoveAt(rand);
         }
 
         // 24시간 저장

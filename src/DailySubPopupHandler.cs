@@ -35,7 +35,7 @@ public class DailySubPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
     public DropAnimationHandler particle;
 
     private int day = 0;
-    private string item = "bunnycoin";
+    private string itemId = "bunnycoin";
     private int rewardCount = 35;
 
     public void DoDataExchange()
@@ -46,7 +46,7 @@ public class DailySubPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
     {
         object[] objs = (object[])param;
 
-        item = (string)objs[0];
+        itemId = (string)objs[0];
         rewardCount = (int)objs[1];
         day = (int)objs[2];
 
@@ -82,7 +82,7 @@ public class DailySubPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
                 break;
         }
 
-        var inv = Context.UncleBill.GetInventoryItemByID(item);
+        var inv = Context.UncleBill.GetInventoryItemByID(itemId);
         // The plural is made by appending "s" when the count is above 1.
         message.text = string.Format("You got         {0}", rewardCount > 1 ? inv.name + "s" : inv.name);
         message2.text = string.Format("{0}", rewardCount);

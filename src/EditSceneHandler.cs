@@ -534,24 +534,24 @@ public class EditSceneHandler : MonoBehaviour, IHandlerBase,IGameScene {
     /// </summary>
     public void OnClickPorting()
     {
-        string[] filenames = conditions.porting.Split(',');
+        string[] entries = conditions.porting.Split(',');
 
         List<Data.Level> saveList = new List<Data.Level>();
 
-        for (int i = 0; i < filenames.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
             string str = null;
             try
             {
                 // Only the text before the first underscore is read as the package name, so a
                 // package name that contains '_' will not resolve.
-                string[] origin = filenames[i].Split('_');
+                string[] origin = entries[i].Split('_');
 
                 str = JsonFileSystem.Read(origin[0] + "_package");
 
-                var originLevel = JsonReader.Deserialize<Data.Level[]>(str);
+                var originLevels = JsonReader.Deserialize<Data.Level[]>(str);
 
-                saveList.Add(originLevel[Convert.ToInt32(origin[1]) - 1]);
+                saveList.Add(originLevels[Convert.ToInt32(origin[1]) - 1]);
             }
             catch (FileNotFoundException ex)
             {

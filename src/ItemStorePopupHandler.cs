@@ -39,10 +39,10 @@ public class ItemStorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         SoundManager.Instance.Play("popup_in", Director.Instance.volumeRate);
         // Unboxing throws if param is null or not a BubbleItems.
         item = (BubbleItems)param;
-        int jewelCount = PriveLio.Wallet.GetItemCount("bunnycoin");
+        int coins = PriveLio.Wallet.GetItemCount("bunnycoin");
         // The "#,###" format renders zero as an empty string, so zero is special-cased to show
         // "0"; 1234 shows as "1,234".
-        coinCount.text = (jewelCount == 0) ? "0" : string.Format("{0:#,###}", jewelCount);
+        coinCount.text = (coins == 0) ? "0" : string.Format("{0:#,###}", coins);
         // Blue is the default; only Rainbow switches to violet, so this reset keeps a previous
         // violet from sticking.
         bg.spriteName = "bg_item_blue";
@@ -124,8 +124,8 @@ public class ItemStorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
             // Not enough coins: open the coin store and refresh the balance when it closes,
             // leaving this popup open.
             Scene.ShowPopup("StorePopup", null, delegate(object close) {
-                int jewelCount = PriveLio.Wallet.GetItemCount("bunnycoin");
-                coinCount.text = (jewelCount == 0) ? "0" : string.Format("{0:#,###}", jewelCount);
+                int coins = PriveLio.Wallet.GetItemCount("bunnycoin");
+                coinCount.text = (coins == 0) ? "0" : string.Format("{0:#,###}", coins);
             });
         }
         else
@@ -146,8 +146,8 @@ public class ItemStorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         if (PriveLio.Wallet.GetItemCount("bunnycoin") < itemPrices[1])
         {
             Scene.ShowPopup("StorePopup", null, delegate (object close) {
-                int jewelCount = PriveLio.Wallet.GetItemCount("bunnycoin");
-                coinCount.text = (jewelCount == 0) ? "0" : string.Format("{0:#,###}", jewelCount);
+                int coins = PriveLio.Wallet.GetItemCount("bunnycoin");
+                coinCount.text = (coins == 0) ? "0" : string.Format("{0:#,###}", coins);
             });
         }
         else
@@ -184,8 +184,8 @@ public class ItemStorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
     void SetText()
     {
-        int miracleCount = PriveLio.Wallet.GetItemCount("bunnycoin");
-        coinCount.text = (miracleCount == 0) ? "0" : string.Format("{0:#,###}", miracleCount);
+        int coins = PriveLio.Wallet.GetItemCount("bunnycoin");
+        coinCount.text = (coins == 0) ? "0" : string.Format("{0:#,###}", coins);
     }
 
     void OnEscape()

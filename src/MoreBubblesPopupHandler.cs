@@ -72,8 +72,8 @@ public class MoreBubblesPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
     void SetText()
     {
-        int miracleCount = PriveLio.Wallet.GetItemCount("bunnycoin");
-        coinCount.text = (miracleCount == 0) ? "0" : string.Format("{0:#,###}", miracleCount);
+        int coins = PriveLio.Wallet.GetItemCount("bunnycoin");
+        coinCount.text = (coins == 0) ? "0" : string.Format("{0:#,###}", coins);
     }
 
     void OnEscape()

@@ -28,7 +28,7 @@ public class MoveLeftRibbonPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
     public void OnEnterPopup(object param)
     {
         SoundManager.Instance.Play("play_10move", Director.Instance.volumeRate);
-        StartCoroutine(CoReadyRibbonPopupAnimation());
+        StartCoroutine(CoMoveLeftRibbonPopupAnimation());
     }
 
     public void OnLeavePopup()
@@ -36,7 +36,7 @@ public class MoveLeftRibbonPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         
     }
 
-    IEnumerator CoReadyRibbonPopupAnimation()
+    IEnumerator CoMoveLeftRibbonPopupAnimation()
     {
         // Track 0, played once without looping.
         bubbleAnimator.state.SetAnimation(0, "animation", false);

@@ -241,9 +241,9 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
         // The scale is reset first so the measured bounds are the sprite's natural size. Then the
         // ground is scaled so its width fills the camera's screen width.
         bottombg.gameObject.transform.localScale = Vector3.one;
-        var frustum = cam.GetComponent<tk2dCamera>().ScreenExtents;
+        var screenExtents = cam.GetComponent<tk2dCamera>().ScreenExtents;
         var bounds = GetRenderBound(bottombg.gameObject);
-        bottombg.transform.localScale = bottombg.transform.localScale  * (frustum.width / bounds.size.x);
+        bottombg.transform.localScale = bottombg.transform.localScale  * (screenExtents.width / bounds.size.x);
     }
 
     Bounds GetRenderBound(GameObject go)

@@ -1496,9 +1496,9 @@ public class PuzzleCtrl : MonoBehaviour {
 	}
 
 	//팝 콤보 관련//
-	private IEnumerator CoPopComboAnimation( float returnTime ) {
+	private IEnumerator CoPopComboAnimation( float delay ) {
 
-		yield return new WaitForSeconds(returnTime);
+		yield return new WaitForSeconds(delay);
 
 		string[] comboSound = {"score_bonus1" , "score_bonus2" , "score_bonus3" } ;
 		SingletonMonoBehaviour<SoundManager>.Instance.Play( comboSound[Random.Range(0,comboSound.Length)], SingletonMonoBehaviour<Director>.Instance.volumeRate, 1f, false );
@@ -1606,9 +1606,9 @@ public class PuzzleCtrl : MonoBehaviour {
 	}
 
 	//드롭 콤보 포인트//
-	private IEnumerator CoDropComboAnimation( float returnTime ) {
+	private IEnumerator CoDropComboAnimation( float delay ) {
 
-		yield return new WaitForSeconds(returnTime);
+		yield return new WaitForSeconds(delay);
 
         Vector3 position = this.GetComboPosition(scoreInfo.dropComboPositions);
 		BubbleComboScoreHandler scoreWidget = Widget.Create<BubbleComboScoreHandler>() ;
@@ -1718,21 +1718,21 @@ public class PuzzleCtrl : MonoBehaviour {
 			newBubble.c = currentLevel.boardCondition.color[Random.Range(0,currentLevel.boardCondition.color.Length)] ;
 			newBubble.t = (int)BubbleType.Normal ;
 
-			BubbleHandler createWidgets = Widget.Create<BubbleHandler>();
-			createWidgets.transform.parent = this.transform ;
-			createWidgets.transform.position = nextPosition.transform.position ;
-			createWidgets.transform.localScale = Vector3.one * Coordinate.sizeX ;
-			createWidgets.name = "clearbubble" ;
+			BubbleHandler clearBubble = Widget.Create<BubbleHandler>();
+			clearBubble.transform.parent = this.transform ;
+			clearBubble.transform.position = nextPosition.transform.position ;
+			clearBubble.transform.localScale = Vector3.one * Coordinate.sizeX ;
+			clearBubble.name = "clearbubble" ;
 
-			createWidgets.SetData( newBubble , false) ;
+			clearBubble.SetData( newBubble , false) ;
 			
-			clearBubbles.Add( createWidgets );
+			clearBubbles.Add( clearBubble );
 
 			onClearRemainCount(i - 1 ) ;
 
 			if( i == 1 ) { 
 				//마지막 코루틴//
-				yield return StartCoroutine( createWidgets.CoClearAnimation(delegate(BubbleHandler handler, int _score) {
+				yield return StartCoroutine( clearBubble.CoClearAnimation(delegate(BubbleHandler handler, int _score) {
 
 
 					scoreInfo.score += _score ;
@@ -1744,7 +1744,7 @@ public class PuzzleCtrl : MonoBehaviour {
 				}) ) ;
 			}
 			else {
-				StartCoroutine( createWidgets.CoClearAnimation(delegate(BubbleHandler handler, int _score) {
+				StartCoroutine( clearBubble.CoClearAnimation(delegate(BubbleHandler handler, int _score) {
 
 
 					scoreInfo.score += _score ;
@@ -2004,12 +2004,12 @@ public class PuzzleCtrl : MonoBehaviour {
 		this.moveDirections.Clear();
 
 		Vector3 temp = shooter.transform.position ;
-		Vector3 angle = shooterDirection ;
+		Vector3 direction = shooterDirection ;
 		
 		List<Point> pathPoints = new List<Point>();
 
 		while( true ) {
-			Vector3 nextPosition = temp + angle * Coordinate.sizeY / 2 ;
+			Vector3 nextPosition = temp + direction * Coordinate.sizeY / 2 ;
 			bool isDest = false ;
 			
 			if( this.grid.gameObject.transform.position.y - Coordinate.sizeY/2 <= temp.y ) {
@@ -2029,7 +2029,7 @@ public class PuzzleCtrl : MonoBehaviour {
 						isDest = true ;
 					
 					nextPosition = moveL;
-					angle = Vector3.Reflect(angle, new Vector3(1, 0, 0).normalized);
+					direction = Vector3.Reflect(direction, new Vector3(1, 0, 0).normalized);
 					reflectCount ++ ;
 					
 				}
@@ -2040,7 +2040,7 @@ public class PuzzleCtrl : MonoBehaviour {
 					
 					
 					nextPosition = moveR;
-					angle = Vector3.Reflect(angle, new Vector3(1, 0, 0).normalized);
+					direction = Vector3.Reflect(direction, new Vector3(1, 0, 0).normalized);
 					reflectCount ++ ;
 
 					
@@ -2071,7 +2071,7 @@ public class PuzzleCtrl : MonoBehaviour {
 				
 				//조정된 부분으로 목적지 재설정//
 				this.parkingStateInfo.destPosition = this.grid.transform.position + Coordinate.PuzzleToWorld(this.parkingStateInfo.destPoint) 
-					+ angle * (Coordinate.sizeY/2);
+					+ direction * (Coordinate.sizeY/2);
 
 		
 
@@ -2080,7 +2080,7 @@ public class PuzzleCtrl : MonoBehaviour {
 			
 			temp = nextPosition;
 			movePaths.Add(temp);
-			moveDirections.Add(angle);
+			moveDirections.Add(direction);
 
 			// Path points are clamped to the grid width; odd rows hold one cell fewer, so their
 			// last valid x is width - 2 instead of width - 1.

@@ -66,11 +66,11 @@ public class StorePopupHandler : MonoBehaviour , IHandlerBase,IPopupWnd {
 
 		var item = PriveLio.Context.UncleBill.GetShopItemByID("adfree");
 		Scene.Lock("Loading");
-		StoreService.ProcessBuyItem(item, delegate(bool succese) {
+		StoreService.ProcessBuyItem(item, delegate(bool success) {
 			// Unlock comes before the result check, so a failed purchase still releases the lock.
 			Scene.Unlock();
 
-			if(succese){
+			if(success){
 				removeads.SetActive (false);
 				removeadsdisable.SetActive (true);
 			}
@@ -85,43 +85,43 @@ public class StorePopupHandler : MonoBehaviour , IHandlerBase,IPopupWnd {
 	void OnClickCoin35()
 	{
 		SingletonMonoBehaviour<SoundManager>.Instance.Play("common_button", SingletonMonoBehaviour<Director>.Instance.volumeRate);
-		BuyHint ("bunnycoin35");
+		BuyCoin ("bunnycoin35");
 	}
 
 	void OnClickCoin190()
 	{
 		SingletonMonoBehaviour<SoundManager>.Instance.Play("common_button", SingletonMonoBehaviour<Director>.Instance.volumeRate);
-		BuyHint ("bunnycoin190");
+		BuyCoin ("bunnycoin190");
 	}
 
 	void OnClickCoin390()
 	{
 		SingletonMonoBehaviour<SoundManager>.Instance.Play("common_button", SingletonMonoBehaviour<Director>.Instance.volumeRate);
-		BuyHint ("bunnycoin390");
+		BuyCoin ("bunnycoin390");
 	}
 
 	void OnClickCoin810()
 	{
 		SingletonMonoBehaviour<SoundManager>.Instance.Play("common_button", SingletonMonoBehaviour<Director>.Instance.volumeRate);
-		BuyHint ("bunnycoin810");
+		BuyCoin ("bunnycoin810");
 	}
 
 	void OnClickCoin2065()
 	{
 		SingletonMonoBehaviour<SoundManager>.Instance.Play("common_button", SingletonMonoBehaviour<Director>.Instance.volumeRate);
-		BuyHint ("bunnycoin2065");
+		BuyCoin ("bunnycoin2065");
 	}
 
 	/// <summary>
-	/// name is the shop item ID; the analytics event is logged only after a successful purchase.
+	/// itemId is the shop item ID; the analytics event is logged only after a successful purchase.
 	/// </summary>
-	void BuyHint(string name)
+	void BuyCoin(string itemId)
 	{
-		var item = PriveLio.Context.UncleBill.GetShopItemByID(name);
+		var item = PriveLio.Context.UncleBill.GetShopItemByID(itemId);
 		Scene.Lock("Loading");
 		StoreService.ProcessBuyItem(item, delegate(bool success) {
 			if(success){
-				DWATTHelper.logEvent("Buy_Coin", name, string.Empty);
+				DWATTHelper.logEvent("Buy_Coin", itemId, string.Empty);
 			}
 			Scene.Unlock();
 

@@ -74,12 +74,12 @@ public class TutorialPopupHandler : MonoBehaviour , IHandlerBase ,IPopupWnd{
 		}
 
 		Camera cam = (Camera)arr [1];
-		GameObject followerObj = (GameObject)arr [2];
+		GameObject targetObj = (GameObject)arr [2];
 
 		if (tutorial.isMask) {
 			// The target's world position is converted into the camera's local space so the
 			// overlay lines up with it on screen; z is dropped.
-			Vector3 maskPos = cam.transform.InverseTransformPoint(followerObj.transform.position);
+			Vector3 maskPos = cam.transform.InverseTransformPoint(targetObj.transform.position);
 			maskRoot.SetActive (true);
 			maskRoot.transform.localPosition = new Vector3 (maskPos.x, maskPos.y, 0);
 
@@ -89,7 +89,7 @@ public class TutorialPopupHandler : MonoBehaviour , IHandlerBase ,IPopupWnd{
 		// An arrowType other than "none" with ArrowDirection.None still runs StartArrow, which
 		// then hides the arrow again.
 		if (!tutorial.arrowType.Equals ("none")) {
-			Vector3 arrowPos = cam.transform.InverseTransformPoint(followerObj.transform.position);
+			Vector3 arrowPos = cam.transform.InverseTransformPoint(targetObj.transform.position);
 			StartArrow (arrowPos, tutorial.arrowDirection);
 
 			if(tutorial.arrowType.Equals("box")){
@@ -103,7 +103,7 @@ public class TutorialPopupHandler : MonoBehaviour , IHandlerBase ,IPopupWnd{
 		}
 
 		if (tutorial.isFinger) {
-			Vector3 fingerPos = cam.transform.InverseTransformPoint(followerObj.transform.position);
+			Vector3 fingerPos = cam.transform.InverseTransformPoint(targetObj.transform.position);
 			StartFinger (fingerPos);
 		} else {
 			StopFinger ();
@@ -112,7 +112,7 @@ public class TutorialPopupHandler : MonoBehaviour , IHandlerBase ,IPopupWnd{
 		if (tutorial.isDirection) {
 			direction.gameObject.SetActive (true);
 
-			Vector3 pos = cam.transform.InverseTransformPoint(followerObj.transform.position);
+			Vector3 pos = cam.transform.InverseTransformPoint(targetObj.transform.position);
 			// z = -10 draws the marker in front of the popup, as the arrow and finger also do.
 			direction.transform.localPosition = new Vector3 (pos.x, pos.y, -10);
 		}
