@@ -75,16 +75,16 @@ public static class Program
 	}
 
 	/// <summary>Runs one command; true when the screen is to be printed in full.</summary>
-	static bool Command(string[] w)
+	static bool Command(string[] words)
 	{
-		switch (w[0])
+		switch (words[0])
 		{
 			case "tap":
-				Tap(w[1], w.Length > 2 ? w[2] : null);
+				Tap(words[1], words.Length > 2 ? words[2] : null);
 				break;
 			case "press":
 			case "drag":
-				mouse = ScreenPoint(Float(w[1]), Float(w[2]));
+				mouse = ScreenPoint(Float(words[1]), Float(words[2]));
 				Input.SetMouse(true, mouse);
 				break;
 			case "release":
@@ -98,10 +98,10 @@ public static class Program
 				Engine.SendApplicationPause(false);
 				break;
 			case "wait":
-				Engine.Run(Float(w[1]));
+				Engine.Run(Float(words[1]));
 				return false;
 			case "set":
-				Set(w[1], string.Join(" ", w.Skip(2)));
+				Set(words[1], string.Join(" ", words.Skip(2)));
 				break;
 			case "look":
 				return true;
@@ -128,8 +128,7 @@ public static class Program
 
 	static Vector3 ScreenPoint(float x, float y)
 	{
-		Camera cam = Camera.main;
-		return cam.WorldToScreenPoint(new Vector3(x, y, 0));
+		return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
 	}
 
 	/// <summary>The open screens: popups top first, then the scene, then the overlays.</summary>
@@ -197,17 +196,17 @@ public static class Program
 				string[] items = value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				Array arr = Array.CreateInstance(ft.GetElementType(), items.Length);
 				for (int i = 0; i < items.Length; i++)
-					arr.SetValue(Convert(items[i].Trim(), ft.GetElementType()), i);
+					arr.SetValue(ParseValue(items[i].Trim(), ft.GetElementType()), i);
 				f.SetValue(mb, arr);
 			}
 			else
-				f.SetValue(mb, Convert(value, ft));
+				f.SetValue(mb, ParseValue(value, ft));
 			return;
 		}
 		Console.WriteLine("  no field " + target);
 	}
 
-	static object Convert(string s, Type t)
+	static object ParseValue(string s, Type t)
 	{
 		return t.IsEnum ? Enum.Parse(t, s, true) : System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}

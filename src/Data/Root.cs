@@ -26,12 +26,12 @@ namespace Data
 			int levelNumber = 0;
 			for (int i = 0; i < lines.Length; i++)
 			{
-				string[] f = lines[i].Split(',', StringSplitOptions.TrimEntries);
+				string[] fields = lines[i].Split(',', StringSplitOptions.TrimEntries);
 				Package package = new Package();
-				package.name = f[0];
-				package.theme = f[1];
-				package.unLockStarCount = int.Parse(f[2]);
-				package.unLockCoinCount = int.Parse(f[3]);
+				package.name = fields[0];
+				package.theme = fields[1];
+				package.unLockStarCount = int.Parse(fields[2]);
+				package.unLockCoinCount = int.Parse(fields[3]);
 				package.levels = JsonReader.Deserialize<Level[]>(JsonFileSystem.Read(package.name + "_package"));
 				package.key = "package_" + package.name;
 				package.record = RecordStore.Load<PackageRecord>(package.key);

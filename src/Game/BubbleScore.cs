@@ -8,27 +8,27 @@ public static class BubbleScore
 	private static readonly int[,] table =
 	{
 		// type, match, drop
-		{ 0, 10, 20 },
-		{ 1, 0, 20 },
-		{ 2, 10, 20 },
-		{ 3, 0, 20 },
-		{ 4, 10, 20 },
-		{ 5, 10, 20 },
-		{ 6, 10, 20 },
-		{ 7, 10, 20 },
-		{ 8, 10, 20 },
-		{ 9, 10, 20 },
-		{ 20, 10, 20 },
-		{ 21, 10, 20 },
-		{ 30, 0, 20 },
-		{ 31, 0, 20 },
-		{ 41, 0, 20 },
-		{ 42, 0, 20 },
-		{ 43, 0, 20 },
-		{ 1000, 10, 20 },
-		{ 1100, 100, 100 },
+		{ (int)BubbleType.Normal, 10, 20 },
+		{ (int)BubbleType.Metal, 0, 20 },
+		{ (int)BubbleType.Ice, 10, 20 },
+		{ (int)BubbleType.Spike, 0, 20 },
+		{ (int)BubbleType.Morph, 10, 20 },
+		{ (int)BubbleType.Lightning, 10, 20 },
+		{ (int)BubbleType.Firecracker, 10, 20 },
+		{ (int)BubbleType.Fire, 10, 20 },
+		{ (int)BubbleType.Rainbow, 10, 20 },
+		{ (int)BubbleType.Cloud, 10, 20 },
+		{ (int)BubbleType.GhostLink, 10, 20 },
+		{ (int)BubbleType.GhostAlways, 10, 20 },
+		{ (int)BubbleType.SpikeEnable, 0, 20 },
+		{ (int)BubbleType.SpikeDisable, 0, 20 },
+		{ (int)BubbleType.Bumper60, 0, 20 },
+		{ (int)BubbleType.Bumper120, 0, 20 },
+		{ (int)BubbleType.Bumper0, 0, 20 },
+		{ (int)BubbleType.baby, 10, 20 },
+		{ (int)BubbleType.Wolf, 100, 100 },
 		{ 1101, 0, 0 },
-		{ 1200, 10, 20 }
+		{ (int)BubbleType.Carrot, 10, 20 }
 	};
 
 	public static readonly Dictionary<BubbleType, int> matchScore = Column(1);

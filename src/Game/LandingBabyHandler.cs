@@ -30,8 +30,7 @@ namespace CommonBehaviour
 		public void Play(GameObject babyPosition)
 		{
 			SetAnimation("idle", true);
-			Vector3 dest = new Vector3(Random.Range(-1f, 1f), 0f, -1f);
-			HOTween.To(base.transform, 0.5f, new TweenParms().Prop("localPosition", dest).Ease(EaseType.EaseOutQuad));
+			HOTween.To(base.transform, 0.5f, new TweenParms().Prop("localPosition", new Vector3(Random.Range(-1f, 1f), 0f, -1f)).Ease(EaseType.EaseOutQuad));
 		}
 
 		public IEnumerator CoHappy()

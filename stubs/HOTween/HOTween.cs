@@ -103,25 +103,25 @@ namespace Holoville.HOTween
 		// Puts the component at time t of its whole run (all loops).
 		internal void Goto(float t)
 		{
-			float l = Math.Min(t, duration);
+			float loopTime = Math.Min(t, duration);
 			if (loops != 1 && duration > 0f) {
-				int c = (int)(t / duration);
-				l = t - c * duration;
-				if (loops > 0 && c >= loops) {
-					c = loops - 1;
-					l = duration;
+				int loop = (int)(t / duration);
+				loopTime = t - loop * duration;
+				if (loops > 0 && loop >= loops) {
+					loop = loops - 1;
+					loopTime = duration;
 				}
-				if (loopType == LoopType.Yoyo && c % 2 == 1)
-					l = duration - l;
+				if (loopType == LoopType.Yoyo && loop % 2 == 1)
+					loopTime = duration - loopTime;
 			}
-			if (started && l == last)
+			if (started && loopTime == last)
 				return;
-			last = l;
+			last = loopTime;
 			if (!started) {
 				started = true;
 				onStart?.Invoke();
 			}
-			Apply(l);
+			Apply(loopTime);
 		}
 
 		internal void Finish()

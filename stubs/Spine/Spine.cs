@@ -14,8 +14,6 @@ namespace Spine
 		{
 			current = animationName;
 		}
-
-		public override string ToString() { return current ?? "<none>"; }
 	}
 }
 
